@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_DynamicGrid : MonoBehaviour
+{
+    public int CollSize = 5;
+    private float originWidth;
+    private float originHeight;
+
+    public int ChildCount;
+
+    private RectTransform parents;
+    private GridLayoutGroup grid;
+
+    private void Awake()
+    {
+        // Child count and rect size are captured once here; later changes are not tracked.
+        ChildCount = this.transform.childCount;
+        parents = GetComponent<RectTransform>();
+        grid = GetComponent<GridLayoutGroup>();
+
+        originWidth = parents.rect.width;
+        originHeight = parents.rect.height;
+    }
+}
