@@ -166,7 +166,7 @@ public class Admob : MonoBehaviour
         Debug.Log("AdmobConsent.Instance.ConsentStatus : " + AdmobConsent.Instance.ConsentStatus);
         if ( AdmobConsent.Instance.IsEEA)
         {
-            while( AdmobConsent.Instance.ConsentStatus ==  ConsentStatus.Unknown )
+            while( AdmobConsent.Instance.ConsentStatus ==  ConsentStatus.UNKNOWN )
             {
                 Debug.Log("Wait Consent Select");
                 yield return new WaitForSeconds(0.5f);

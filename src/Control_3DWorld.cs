@@ -746,6 +746,14 @@ public class Control_3DWorld : MonoBehaviour
         Invoke("Show_CompleteUI", 6f);
     }
 
+    /// <summary>
+    /// Invoked by name six seconds into the completion show; the completion issue makes it show
+    /// the button whose click ends the show (End_CompleteBuidling).
+    /// </summary>
+    void Show_CompleteUI()
+    {
+    }
+
     public void End_CompleteBuidling()
     {
         Camera.main.clearFlags = CameraClearFlags.SolidColor;

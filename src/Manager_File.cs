@@ -233,7 +233,7 @@ public static class Manager_File
 
         byte[] PlainText        = new byte[EncryptedData.Length];
 
-        int DecryptedCount      = cryptoStream.Read(PlainText, 0, PlainText.Length);
+        int DecryptedCount      = cryptoStream.ReadAtLeast(PlainText, PlainText.Length, false);
 
         memoryStream.Close();
         cryptoStream.Close();

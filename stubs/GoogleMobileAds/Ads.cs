@@ -1,0 +1,263 @@
+// Stand-in for GoogleMobileAds.Api (Google Mobile Ads Unity plugin): a plain ad network. A load succeeds on the next frame,
+// or fails with "No fill" when PLAYER_ADS_NOFILL is "1"; Show raises the ad's events in order and prints "Ad shown: ...".
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public partial class AdRequest
+    {
+        internal Dictionary<string, string> extras = new Dictionary<string, string>();
+
+        public partial class Builder
+        {
+            readonly AdRequest request = new AdRequest();
+
+            public Builder AddExtra(string key, string value)
+            {
+                request.extras[key] = value;
+                return this;
+            }
+
+            public AdRequest Build()
+            {
+                AdRequest built = new AdRequest();
+                built.extras = new Dictionary<string, string>(request.extras);
+                return built;
+            }
+        }
+    }
+
+    public partial class AdSize
+    {
+        public static readonly AdSize SmartBanner = new AdSize();
+    }
+
+    public enum AdPosition
+    {
+        Bottom = 1
+    }
+
+    public partial class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public partial class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    // The network's answer to a load, on the next frame: true when filled.
+    internal static class AdNetwork
+    {
+        internal static void Load(Action<bool> answer)
+        {
+            Engine.NextFrame(() => answer(Environment.GetEnvironmentVariable("PLAYER_ADS_NOFILL") != "1"));
+        }
+
+        internal static AdFailedToLoadEventArgs NoFill()
+        {
+            return new AdFailedToLoadEventArgs { Message = "No fill" };
+        }
+
+        internal static void Shown(string what)
+        {
+            Engine.Out.WriteLine("Ad shown: " + what);
+        }
+    }
+
+    public partial class BannerView
+    {
+        internal readonly string adUnitId;
+        internal readonly AdSize adSize;
+        internal readonly AdPosition position;
+        internal bool loaded;
+        internal bool visible = true;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            this.adUnitId = adUnitId;
+            this.adSize = adSize;
+            this.position = position;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdNetwork.Load(filled =>
+            {
+                loaded = filled;
+                if (filled)
+                {
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                }
+                else
+                {
+                    OnAdFailedToLoad?.Invoke(this, AdNetwork.NoFill());
+                }
+            });
+        }
+
+        public void Show()
+        {
+            visible = true;
+            if (loaded)
+            {
+                AdNetwork.Shown("banner");
+            }
+        }
+
+        public void Hide()
+        {
+            visible = false;
+        }
+    }
+
+    public partial class InterstitialAd
+    {
+        internal readonly string adUnitId;
+        bool loaded;
+        bool destroyed;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId)
+        {
+            this.adUnitId = adUnitId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdNetwork.Load(filled =>
+            {
+                if (destroyed)
+                {
+                    return;
+                }
+                loaded = filled;
+                if (filled)
+                {
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                }
+                else
+                {
+                    OnAdFailedToLoad?.Invoke(this, AdNetwork.NoFill());
+                }
+            });
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded && !destroyed;
+        }
+
+        public void Show()
+        {
+            if (!IsLoaded())
+            {
+                return;
+            }
+            loaded = false;
+            AdNetwork.Shown("interstitial");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            destroyed = true;
+            loaded = false;
+        }
+    }
+
+    public partial class RewardBasedVideoAd
+    {
+        internal static RewardBasedVideoAd instance;
+        bool loaded;
+        bool loading;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        RewardBasedVideoAd()
+        {
+        }
+
+        // One video ad per app run: an Engine.Reset forgets it.
+        public static RewardBasedVideoAd Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new RewardBasedVideoAd();
+                    Engine.Resetting += Forget;
+                }
+                return instance;
+            }
+        }
+
+        static void Forget()
+        {
+            Engine.Resetting -= Forget;
+            instance = null;
+        }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            // As the plugin, a load while one is under way or a video is ready is ignored.
+            if (loading || loaded)
+            {
+                return;
+            }
+            loading = true;
+            AdNetwork.Load(filled =>
+            {
+                if (instance != this)
+                {
+                    return;
+                }
+                loading = false;
+                loaded = filled;
+                if (filled)
+                {
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                }
+                else
+                {
+                    OnAdFailedToLoad?.Invoke(this, AdNetwork.NoFill());
+                }
+            });
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            loaded = false;
+            AdNetwork.Shown("rewarded video");
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "Hint", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
