@@ -36,6 +36,9 @@ public static class Player
 		public string Name;
 		public Vector2[] Quad;
 		public Box Clip;
+		public string Text;
+		public bool Opaque;
+		public bool Covers(float x, float y) => Clip.Has(x, y) && Inside(Quad, x, y);
 	}
 
 	/// Starts the game as the Unity player does: a fresh engine, then scene 0. Returns what it printed.
@@ -357,13 +360,15 @@ public static class Player
 
 	static bool IsText(Component c) => c is Text || c is TMP_Text;
 
+	static string TextOf(Component c) => c is Text t ? t.text : ((TMP_Text)c).text;
+
 	static float Alpha(Component c) => (c is Graphic g ? g.color.a : 1) * GroupAlpha(c);
 
 	/// Everything drawn to the screen, in drawing order: each camera by depth (its sprites far to near, then its canvases), then overlay canvases.
 	static List<Shape> Shapes()
 	{
 		List<Shape> list = new List<Shape>();
-		List<Graphic> graphics = All<Graphic>().Where(g => g.enabled && !IsText(g) && Alpha(g) > 0).ToList();
+		List<Graphic> graphics = All<Graphic>().Where(g => g.enabled && Alpha(g) > 0 && (!IsText(g) || !string.IsNullOrEmpty(TextOf(g)))).ToList();
 		List<SpriteRenderer> sprites = All<SpriteRenderer>().Where(r => r.sprite != null && r.color.a > 0).ToList();
 		foreach (Camera cam in Cameras())
 		{
@@ -372,6 +377,7 @@ public static class Player
 			{
 				if (SpriteShape(sr, cam, out Shape sh, out float z))
 				{
+					sh.Opaque = sr.color.a >= 0.999f;
 					drawn.Add((sh, z));
 				}
 			}
@@ -389,6 +395,8 @@ public static class Player
 			Canvas root = RootCanvas(g);
 			if (root != null && root.worldCamera == cam && UiShape(g, out Shape sh))
 			{
+				sh.Text = IsText(g) ? TextOf(g) : null;
+				sh.Opaque = sh.Text == null && Alpha(g) >= 0.999f;
 				yield return sh;
 			}
 		}
@@ -417,15 +425,26 @@ public static class Player
 		StringBuilder sb = new StringBuilder();
 		sb.Append("screen ").Append(w).Append('x').Append(h).Append('\n');
 		sb.Append("texts:\n");
+		List<Shape> shapes = Shapes();
 		List<(float y, float x, string line)> texts = new List<(float, float, string)>();
-		foreach (Component c in All<Component>().Where(IsText))
+		for (int i = 0; i < shapes.Count; i++)
 		{
-			string text = c is Text t ? t.text : ((TMP_Text)c).text;
-			if (!string.IsNullOrEmpty(text) && ((Behaviour)c).enabled && Alpha(c) > 0 && UiShape(c, out Shape sh))
+			Shape sh = shapes[i];
+			if (sh.Text == null)
 			{
-				Box b = Box.Of(sh.Quad);
-				float x = (b.X0 + b.X1) / 2, y = (b.Y0 + b.Y1) / 2;
-				texts.Add((y, x, "  " + c.name + " at " + N(x) + "," + N(y) + ": \"" + text.Replace("\n", "\\n") + "\""));
+				continue;
+			}
+			Box b = Box.Of(sh.Quad);
+			float x = (b.X0 + b.X1) / 2, y = (b.Y0 + b.Y1) / 2;
+			// shown when the middle or a point halfway to a corner is on screen and not under an opaque picture drawn later
+			bool seen = new[] { (0f, 0f), (-1f, -1f), (-1f, 1f), (1f, 1f), (1f, -1f) }.Any(d =>
+			{
+				float px = x + d.Item1 * (b.X1 - b.X0) / 4, py = y + d.Item2 * (b.Y1 - b.Y0) / 4;
+				return sh.Covers(px, py) && !shapes.Skip(i + 1).Any(o => o.Opaque && o.Covers(px, py));
+			});
+			if (seen)
+			{
+				texts.Add((y, x, "  " + sh.Name + " at " + N(x) + "," + N(y) + ": \"" + sh.Text.Replace("\n", "\\n") + "\""));
 			}
 		}
 		foreach (var t in texts.OrderByDescending(t => t.y).ThenBy(t => t.x))
@@ -435,7 +454,7 @@ public static class Player
 		sb.Append("buttons:\n");
 		foreach (Selectable s in All<Selectable>().Where(CanPress))
 		{
-			if (UiShape(s, out Shape sh))
+			if (UiShape(s, out Shape sh) && Reachable(s, sh))
 			{
 				Box b = Box.Of(sh.Quad);
 				string state = s is Toggle tg ? " [toggle " + (tg.isOn ? "on" : "off") + "]" : s is Slider sl ? " [slider " + sl.value.ToString(Inv) + "]" : "";
@@ -443,7 +462,6 @@ public static class Player
 			}
 		}
 		int cols = PictureWidth, rows = Math.Clamp((int)Math.Round(cols * (float)h / w / 2), 8, 64);
-		List<Shape> shapes = Shapes();
 		int[,] grid = new int[rows, cols];
 		for (int r = 0; r < rows; r++)
 		{
@@ -453,7 +471,7 @@ public static class Player
 				grid[r, col] = -1;
 				for (int i = shapes.Count - 1; i >= 0; i--)
 				{
-					if (shapes[i].Clip.Has(x, y) && Inside(shapes[i].Quad, x, y))
+					if (shapes[i].Text == null && shapes[i].Covers(x, y))
 					{
 						grid[r, col] = i;
 						break;
@@ -486,6 +504,20 @@ public static class Player
 			sb.Append("  ").Append(kv.Value).Append(' ').Append(kv.Key).Append('\n');
 		}
 		return sb.ToString().TrimEnd('\n');
+	}
+
+	/// A tap at the middle of the selectable reaches it: the top-most UI graphic there (the EventSystem's raycast) is it or inside it.
+	static bool Reachable(Selectable s, Shape sh)
+	{
+		EventSystem es = EventSystem.current;
+		if (es == null)
+		{
+			return false;
+		}
+		Box b = Box.Of(sh.Quad);
+		List<RaycastResult> hits = new List<RaycastResult>();
+		es.RaycastAll(new PointerEventData(es) { position = new Vector2((b.X0 + b.X1) / 2, (b.Y0 + b.Y1) / 2) }, hits);
+		return hits.Count > 0 && Under(hits[0].gameObject.transform, s.transform);
 	}
 
 	static Selectable Pick(string name)
