@@ -53,9 +53,9 @@ namespace UnityEngine
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             object value = null;
-            if (className == "com.quadatro.consent.PluginAdmobConsent" && methodName == "Instance")
+            if (className.EndsWith(ConsentPlugin) && methodName == "Instance")
             {
-                value = new AndroidJavaObject("com.quadatro.consent.PluginAdmobConsent");
+                value = new AndroidJavaObject(className);
             }
             else if (typeof(ReturnType) == typeof(AndroidJavaObject))
             {
@@ -76,7 +76,7 @@ namespace UnityEngine
 
         object Invoke(string methodName, object[] args, bool wantsObject)
         {
-            switch (className + "." + methodName)
+            switch ((className.EndsWith(ConsentPlugin) ? ConsentPlugin : className) + "." + methodName)
             {
                 case "android.app.Activity.getPackageManager":
                     return new AndroidJavaObject("android.content.pm.PackageManager");
@@ -95,15 +95,18 @@ namespace UnityEngine
                         ? new AndroidJavaObject("android.content.Intent", pkg) : null;
                 case "android.media.AudioManager.isMusicActive":
                     return Env("PLAYER_MUSIC_PLAYING", "0") == "1";
-                case "com.quadatro.consent.PluginAdmobConsent.setContext":
+                case ConsentPlugin + ".setContext":
                     SendConsent(Env("PLAYER_CONSENT_STATUS", "UNKNOWN"));
                     return null;
-                case "com.quadatro.consent.PluginAdmobConsent.Load_ConsentForm":
+                case ConsentPlugin + ".Load_ConsentForm":
                     SendConsent(Env("PLAYER_CONSENT_CHOICE", "PERSONALIZED"));
                     return null;
             }
             return wantsObject ? new AndroidJavaObject("java.lang.Object") : null;
         }
+
+        // The consent plugin that AdmobConsent names, known by its class name in whatever package.
+        const string ConsentPlugin = "PluginAdmobConsent";
 
         static void SendConsent(string status)
         {
