@@ -28,6 +28,16 @@ public static class Harness
         return Start(dataDir, settings) + Player.Run("tap 360 640") + Player.Run("wait 3");
     }
 
+    // Starts the player on the start class's example scene of that name, with no settings.
+    public static string Scene(string name)
+    {
+        foreach (string setting in Settings)
+        {
+            Environment.SetEnvironmentVariable(setting, null);
+        }
+        return Player.Run("scene " + name) + Player.Run("wait 0.1");
+    }
+
     public static string Run(params string[] commands)
     {
         string output = string.Empty;

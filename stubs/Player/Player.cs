@@ -41,14 +41,15 @@ public static class Player
 		public bool Covers(float x, float y) => Clip.Has(x, y) && Inside(Quad, x, y);
 	}
 
-	/// Starts the game as the Unity player does: a fresh engine, then scene 0. Returns what it printed.
-	public static string Boot()
+	/// Starts the game as the Unity player does: a fresh engine, then scene 0 (or the start class's scene of that name). Returns what it printed.
+	public static string Boot(string scene = null)
 	{
 		Engine.Reset();
 		return Capture(() =>
 		{
-			Engine.SceneBuilder = i => Manager_Scene.Build(i);
+			Engine.SceneBuilder = i => { if (scene != null) Manager_Scene.Build(scene); else Manager_Scene.Build(i); };
 			Engine.LoadScene(0);
+			scene = null;
 			return "";
 		});
 	}
@@ -72,6 +73,8 @@ public static class Player
 				case "wait": Frames((int)Math.Round(F(a[0]) * Fps)); return "";
 				case "tap": Tap(F(a[0]), F(a[1])); return "";
 				case "drag": Drag(new Vector2(F(a[0]), F(a[1])), new Vector2(F(a[2]), F(a[3])), a.Length > 4 ? F(a[4]) : 0.5f); return "";
+				case "wheel": Engine.MousePosition = new Vector3(F(a[0]), F(a[1]), 0); Engine.Axes["Mouse ScrollWheel"] = F(a[2]); Frames(1); return "";
+				case "scene": return Boot(a[0]);
 				case "pinch": Pinch(new Vector2(F(a[0]), F(a[1])), F(a[2]), F(a[3]), a.Length > 4 ? F(a[4]) : 0.5f); return "";
 				case "click": return Click(rest);
 				case "set": return Set(rest.Substring(0, rest.LastIndexOf(' ')).Trim(), a[a.Length - 1]);
