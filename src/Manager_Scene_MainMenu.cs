@@ -444,6 +444,8 @@ public partial class Manager_Scene
 		menu.Button_EUGDPR = Make_Button("Button_EUGDPR", gdpr.transform, Vector2.zero, Vector2.one, Vector2.zero, Vector2.zero, "GDPR", null);
 
 		menu.Button_NewVersion = Make_Button("Button_NewVersion", row.transform, new Vector2(0.875f, 0), new Vector2(1, 1), Vector2.zero, Vector2.zero, "Update", menu.OnClick_NoticeVersion);
+
+		Build_Store(menu, top.transform);
 	}
 
 	#endregion

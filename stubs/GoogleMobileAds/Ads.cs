@@ -1,5 +1,6 @@
 // Stand-in for GoogleMobileAds.Api (Google Mobile Ads Unity plugin): a plain ad network. A load succeeds on the next frame,
-// or fails with "No fill" when PLAYER_ADS_NOFILL is "1"; Show raises the ad's events in order and prints "Ad shown: ...".
+// or fails with "No fill" when PLAYER_ADS_NOFILL is "1"; Show raises the ad's events in order and prints "Ad shown: ...",
+// marked "(non-personalised)" when the ad was loaded with the request extra npa=1.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -63,9 +64,9 @@ namespace GoogleMobileAds.Api
             return new AdFailedToLoadEventArgs { Message = "No fill" };
         }
 
-        internal static void Shown(string what)
+        internal static void Shown(string what, AdRequest request)
         {
-            Engine.Out.WriteLine("Ad shown: " + what);
+            Engine.Out.WriteLine("Ad shown: " + what + (request != null && request.extras.ContainsKey("npa") ? " (non-personalised)" : ""));
         }
     }
 
@@ -108,7 +109,7 @@ namespace GoogleMobileAds.Api
             visible = true;
             if (loaded)
             {
-                AdNetwork.Shown("banner");
+                AdNetwork.Shown("banner", null);
             }
         }
 
@@ -123,6 +124,7 @@ namespace GoogleMobileAds.Api
         internal readonly string adUnitId;
         bool loaded;
         bool destroyed;
+        AdRequest request;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -135,6 +137,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            this.request = request;
             AdNetwork.Load(filled =>
             {
                 if (destroyed)
@@ -165,7 +168,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loaded = false;
-            AdNetwork.Shown("interstitial");
+            AdNetwork.Shown("interstitial", request);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
@@ -181,6 +184,7 @@ namespace GoogleMobileAds.Api
         internal static RewardBasedVideoAd instance;
         bool loaded;
         bool loading;
+        AdRequest request;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -222,6 +226,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loading = true;
+            this.request = request;
             AdNetwork.Load(filled =>
             {
                 if (instance != this)
@@ -253,7 +258,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loaded = false;
-            AdNetwork.Shown("rewarded video");
+            AdNetwork.Shown("rewarded video", request);
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             OnAdRewarded?.Invoke(this, new Reward { Type = "Hint", Amount = 1 });

@@ -60,6 +60,12 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The last run's objects are gone, so references kept in statics compare equal to null.
+            foreach (GameObject g in objects)
+            {
+                g.destroyed = true;
+                g.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
