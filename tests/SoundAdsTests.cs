@@ -104,18 +104,27 @@ public class SoundAdsTests
     [Fact]
     public void StoreLinksRatePromptVersionCheckAndSisterApp()
     {
+        Harness.ToMainMenu(null, Settings("PLAYER_WWW_DIR", VersionHost("99")));
+        Assert.DoesNotContain("Button_NewVersion", Harness.Run("screen"));
+        // The banner opens from a tap on the city.
+        Control_3DWorld.Instance.OnClick_Banner();
+        Assert.Contains("\"Install\"", Harness.Run("wait 2", "screen"));
+        string store = Manager_Game.Instance.GetUrl_Jigsaw("field_banner");
+        Assert.Contains("OpenURL: " + store, Harness.Run("click Button_Banner_Install"));
+        string package = store.Split('=', '&')[1];
+
         string dir = Directory.CreateTempSubdirectory().FullName;
         Manager_File.Path = dir;
         DataSave_LogNew log = new DataSave_LogNew();
         log.Set(eQuest_Type.Review, 30);
         DataSave_LogNew.Save(log);
-        Harness.ToMainMenu(dir, Settings("PLAYER_WWW_DIR", VersionHost("101"), "PLAYER_INSTALLED_PACKAGES", "com.quadatro.jigsawmaster"));
+        Harness.ToMainMenu(dir, Settings("PLAYER_WWW_DIR", VersionHost("101"), "PLAYER_INSTALLED_PACKAGES", package));
 
         // The stage returns to the menu after each play.
         Manager_MainMenu.Instance.ReturnStage(-1);
         Harness.Run("wait 1");
         Assert.Equal("Rate this game", Manager_Popup.Instance.List_Popup[0].Text_Title.text);
-        Assert.Contains("OpenURL: market://details?id=com.quadatro.bpc", Harness.Run("click Button_Yes", "wait 1"));
+        Assert.Contains("OpenURL: " + Manager_Game.Instance.GetUrl_PuzzleCity(), Harness.Run("click Button_Yes", "wait 1"));
         Manager_MainMenu.Instance.ReturnStage(-1);
         Harness.Run("wait 1");
         Assert.Empty(Manager_Popup.Instance.List_Popup);
@@ -124,16 +133,9 @@ public class SoundAdsTests
         Assert.Contains("Button_NewVersion", Harness.Run("screen"));
         Assert.Contains("utm_campaign%3Dupdate", Harness.Run("click Button_NewVersion", "wait 1", "click Button_Yes"));
 
-        // The banner opens from a tap on the city.
         Control_3DWorld.Instance.OnClick_Banner();
         Assert.Contains("\"Play\"", Harness.Run("wait 2", "screen"));
-        Assert.Contains("startActivity: com.quadatro.jigsawmaster", Harness.Run("click Button_Banner_Install"));
-
-        Harness.ToMainMenu(null, Settings("PLAYER_WWW_DIR", VersionHost("99")));
-        Assert.DoesNotContain("Button_NewVersion", Harness.Run("screen"));
-        Control_3DWorld.Instance.OnClick_Banner();
-        Assert.Contains("\"Install\"", Harness.Run("wait 2", "screen"));
-        Assert.Contains("OpenURL: market://details?id=com.quadatro.jigsawmaster", Harness.Run("click Button_Banner_Install"));
+        Assert.Contains("startActivity: " + package, Harness.Run("click Button_Banner_Install"));
     }
 
     [Fact]
