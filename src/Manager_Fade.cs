@@ -1,13 +1,16 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// Screen fades with callbacks. For now the callbacks run at once, in order; the menu issue adds
-/// the fade itself.
+/// Screen fades over Image_Fade, a full-screen image hidden while clear.
 /// </summary>
 public class Manager_Fade : MonoBehaviour
 {
     public static Manager_Fade Instance = null;
+
+    public Image Image_Fade;
 
     private void Awake()
     {
@@ -24,8 +27,16 @@ public class Manager_Fade : MonoBehaviour
     /// </summary>
     public static void FadeOff(Action onEnd, float fTime)
     {
-        if (onEnd != null)
-            onEnd();
+        Image image = Instance.Image_Fade;
+        image.DOKill();
+        image.gameObject.SetActive(true);
+        image.color = Color.black;
+        image.DOFade(0, fTime).OnComplete(() =>
+        {
+            image.gameObject.SetActive(false);
+            if (onEnd != null)
+                onEnd();
+        });
     }
 
     /// <summary>
@@ -33,9 +44,15 @@ public class Manager_Fade : MonoBehaviour
     /// </summary>
     public static void FadeOnOff(Action onBlack, Action onEnd, float fTime)
     {
-        if (onBlack != null)
-            onBlack();
-        if (onEnd != null)
-            onEnd();
+        Image image = Instance.Image_Fade;
+        image.DOKill();
+        image.gameObject.SetActive(true);
+        image.color = new Color(0, 0, 0, 0);
+        image.DOFade(1, fTime).OnComplete(() =>
+        {
+            if (onBlack != null)
+                onBlack();
+            FadeOff(onEnd, fTime);
+        });
     }
 }

@@ -26,7 +26,7 @@ public partial class Manager_Scene
 		cameraMenu.transform.localPosition = new Vector3(0, -5000, 0);
 
 		new GameObject("Manager_Touch").AddComponent<Manager_Touch>();
-		new GameObject("Manager_Fade").AddComponent<Manager_Fade>();
+		Build_Fade();
 		new GameObject("Manager_World").AddComponent<Manager_World>();
 		Build_Resource();
 
@@ -34,7 +34,7 @@ public partial class Manager_Scene
 		Manager_Stage stage = Build_Stage(prefabs.transform);
 		Admob_NativeAdvanced nativeExit;
 		Build_Popup(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform, out nativeExit);
-		Build_Menu(cameraMenu, stage.Control_Dock.GameCamera, world, nativeExit);
+		Build_Menu(cameraMenu, stage.Control_Dock.GameCamera, world, nativeExit, prefabs.transform);
 	}
 
 	static void Build_Resource()
@@ -335,7 +335,7 @@ public partial class Manager_Scene
 	/// the parallax layers, the navigation and settings bar, the page strip (city, level, stage,
 	/// quest; eMenu_Type order) and the bottom buttons that Control_MainMenuDrag highlights.
 	/// </summary>
-	static void Build_Menu(Camera cameraMenu, Camera cameraGame, Control_3DWorld world, Admob_NativeAdvanced nativeExit)
+	static void Build_Menu(Camera cameraMenu, Camera cameraGame, Control_3DWorld world, Admob_NativeAdvanced nativeExit, Transform prefabs)
 	{
 		Manager_MainMenu menu = new GameObject("Manager_MainMenu").AddComponent<Manager_MainMenu>();
 		menu.Camera_Menu = cameraMenu;
@@ -383,7 +383,10 @@ public partial class Manager_Scene
 		ControlMenu_Stage stagePage = Make_Page<ControlMenu_Stage>("Menu_Stage", strip.transform, 0, out scroll);
 		stagePage.ScrollSria = scroll.gameObject.AddComponent<Your.Namespace.Here18Apr26023416325.Lists.ListSRIAStage>();
 		stagePage.NativeAD = Make_Native("NativeAD_Stage", scroll.transform, Top, Top, new Vector2(0, -150), new Vector2(1000, 280), ADID_Type.NativeAdvanced_List);
-		stagePage.Sprite_LockStage = stagePage.Sprite_Lock = stagePage.Sprite_BuildingStage = stagePage.Sprite_OpenStage = BlankSprite();
+		stagePage.Sprite_LockStage = Named_Sprite("Sprite_LockStage");
+		stagePage.Sprite_Lock = Named_Sprite("Sprite_Lock");
+		stagePage.Sprite_BuildingStage = Named_Sprite("Sprite_BuildingStage");
+		stagePage.Sprite_OpenStage = Named_Sprite("Sprite_OpenStage");
 
 		ControlMenu_Quest quest = Make_Page<ControlMenu_Quest>("Menu_Quest", strip.transform, 0, out scroll);
 		scroll.gameObject.AddComponent<Your.Namespace.Here18Mar14031740099.Lists.ListSRIAQuest>();
@@ -412,6 +415,7 @@ public partial class Manager_Scene
 		menu.BG_QuestClear = UI("BG_QuestClear", drag.List_MenuButtons[MenuIndex_Quest].transform, badge, badge, new Vector2(-40, -40), new Vector2(70, 70));
 		Add_Image(menu.BG_QuestClear, Color.white);
 		menu.Text_QuestClear = Add_TMP(Stretch("Text_QuestClear", menu.BG_QuestClear.transform), string.Empty);
+		Build_Lists(menu, prefabs);
 	}
 
 	/// <summary>
