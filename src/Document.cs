@@ -635,8 +635,8 @@ public class DataSave_LogNew
 
     public int Get(eQuest_Type questType, int nIndex)
     {
-        // The index is padded to five digits: city 3 gives "StagePlayCount_00003".
-        return Get(string.Format("{0}_{1:00000}", questType, nIndex));
+        // The key the writers use: city 3 gives "CreateBuildingCount_3".
+        return Get(string.Format("{0}_{1}", questType, nIndex));
     }
 
     public int Get(string key)

@@ -32,9 +32,9 @@ public partial class Manager_Scene
 
 		Control_3DWorld world = Build_3DWorld(prefabs.transform);
 		Manager_Stage stage = Build_Stage(prefabs.transform);
-		Admob_NativeAdvanced nativeExit;
-		Build_Popup(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform, out nativeExit);
-		Build_Menu(cameraMenu, stage.Control_Dock.GameCamera, world, nativeExit, prefabs.transform);
+		// The popup canvas comes after the menu's so that it draws over it.
+		Manager_MainMenu menu = Build_Menu(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform);
+		Build_Popup(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform, out menu.Control_Natives[2]);
 	}
 
 	static void Build_Resource()
@@ -250,6 +250,7 @@ public partial class Manager_Scene
 		Control_Popup popupCity = Make_Popup("Popup_NewCity", popup.Root_Popup, true, false, "OK");
 		popupCity.Image_Desc = Add_RawImage(UI("Image_Desc", popupCity.transform, Center, Center, new Vector2(0, 50), new Vector2(600, 300)));
 
+		Build_RewardObjects(popup, prefabs);
 		popup.List_PrefabPopup.AddRange(new Control_Popup[] { popupOK, popupYesNo, popupExit, popupHint, popupBuilding, popupCity });
 		for (int i = 2; i < popup.List_PrefabPopup.Count; i++)
 		{
@@ -335,7 +336,7 @@ public partial class Manager_Scene
 	/// the parallax layers, the navigation and settings bar, the page strip (city, level, stage,
 	/// quest; eMenu_Type order) and the bottom buttons that Control_MainMenuDrag highlights.
 	/// </summary>
-	static void Build_Menu(Camera cameraMenu, Camera cameraGame, Control_3DWorld world, Admob_NativeAdvanced nativeExit, Transform prefabs)
+	static Manager_MainMenu Build_Menu(Camera cameraMenu, Camera cameraGame, Control_3DWorld world, Transform prefabs)
 	{
 		Manager_MainMenu menu = new GameObject("Manager_MainMenu").AddComponent<Manager_MainMenu>();
 		menu.Camera_Menu = cameraMenu;
@@ -382,7 +383,8 @@ public partial class Manager_Scene
 
 		ControlMenu_Stage stagePage = Make_Page<ControlMenu_Stage>("Menu_Stage", strip.transform, 0, out scroll);
 		stagePage.ScrollSria = scroll.gameObject.AddComponent<Your.Namespace.Here18Apr26023416325.Lists.ListSRIAStage>();
-		stagePage.NativeAD = Make_Native("NativeAD_Stage", scroll.transform, Top, Top, new Vector2(0, -150), new Vector2(1000, 280), ADID_Type.NativeAdvanced_List);
+		// It fills the ad row it is moved into.
+		stagePage.NativeAD = Make_Native("NativeAD_Stage", scroll.transform, Vector2.zero, Vector2.one, Vector2.zero, Vector2.zero, ADID_Type.NativeAdvanced_List);
 		stagePage.Sprite_LockStage = Named_Sprite("Sprite_LockStage");
 		stagePage.Sprite_Lock = Named_Sprite("Sprite_Lock");
 		stagePage.Sprite_BuildingStage = Named_Sprite("Sprite_BuildingStage");
@@ -392,7 +394,7 @@ public partial class Manager_Scene
 		scroll.gameObject.AddComponent<Your.Namespace.Here18Mar14031740099.Lists.ListSRIAQuest>();
 
 		menu.List_Menes.AddRange(new ControlMenu[] { city, level, stagePage, quest });
-		menu.Control_Natives = new Admob_NativeAdvanced[] { nativeMenu, stagePage.NativeAD, nativeExit };
+		menu.Control_Natives = new Admob_NativeAdvanced[] { nativeMenu, stagePage.NativeAD, null };
 
 		Build_MenuTop(menu, rectMenu.transform);
 
@@ -416,6 +418,7 @@ public partial class Manager_Scene
 		Add_Image(menu.BG_QuestClear, Color.white);
 		menu.Text_QuestClear = Add_TMP(Stretch("Text_QuestClear", menu.BG_QuestClear.transform), string.Empty);
 		Build_Lists(menu, prefabs);
+		return menu;
 	}
 
 	/// <summary>

@@ -383,16 +383,24 @@ namespace UnityEngine.EventSystems
                 pressed.PointerUp();
             }
             Selectable click = ClickHandler(TopUnder(pos));
-            if (press != null && e.eligibleForClick && click != null && click.gameObject == press)
+            // As Unity's ExecuteEvents, a handler's exception is printed and the release goes on.
+            try
             {
-                if (click is Button)
+                if (press != null && e.eligibleForClick && click != null && click.gameObject == press)
                 {
-                    ((Button)click).OnPointerClick(e);
+                    if (click is Button)
+                    {
+                        ((Button)click).OnPointerClick(e);
+                    }
+                    else
+                    {
+                        ((Toggle)click).Click();
+                    }
                 }
-                else
-                {
-                    ((Toggle)click).Click();
-                }
+            }
+            catch (System.Exception ex)
+            {
+                Engine.Report(ex, "EventSystem.Release");
             }
             if (e.pointerDrag != null && e.dragging)
             {
