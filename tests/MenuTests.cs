@@ -122,6 +122,7 @@ public class MenuTests
         Harness.Run("click Button_Menu_Quest", "wait 1", "tap 360 460", "wait 1");
         Assert.Equal(1, DataSave_LogNew.Load().Get("quest_10000"));
         Assert.Contains(1, Document.Instance.UserData.List_ClearCitys[0].List_GetRewardedBuildings);
+        Assert.Equal(eQuest_State.NoMoreQuest, Document.Instance.List_PlayingQuest[2].State);
         Assert.Contains("Text_QuestClear at 693,107: \"1\"", Harness.Run("screen"));
     }
 
