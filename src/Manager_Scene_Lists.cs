@@ -75,17 +75,6 @@ public partial class Manager_Scene
 	}
 
 	/// <summary>
-	/// One reward object per ePopup_Reward_Type, shown in the building reward popup.
-	/// </summary>
-	static void Build_RewardObjects(Manager_Popup popup, Transform prefabs)
-	{
-		for (int i = 0; i < Count_Enum(typeof(ePopup_Reward_Type)); i++)
-		{
-			popup.List_RewardObjects.Add(Add_Image(UI("Reward_" + Name_Enum(typeof(ePopup_Reward_Type), i), prefabs, Center, Center, Vector2.zero, new Vector2(300, 300)), Color.white).gameObject);
-		}
-	}
-
-	/// <summary>
 	/// The list's content, along the top of its ScrollView; the adapter sets its height.
 	/// </summary>
 	static RectTransform Make_Content(Transform scroll)
