@@ -61,7 +61,7 @@ public partial class Manager_Scene
 		item = quest.Prefab_Item.transform;
 		Bind_Entry(quest.Prefab_Item, item.GetComponent<UI_Button>());
 		Rect(quest.Prefab_Item.Text_Title.gameObject).anchoredPosition = new Vector2(-60, 90);
-		quest.Prefab_Item.Text_Desc = Add_TMP(UI("Text_Desc", item, Center, Center, new Vector2(-60, 10), new Vector2(700, 80)), string.Empty);
+		quest.Prefab_Item.Text_Desc = Add_TMP(UI("Text_QuestDesc", item, Center, Center, new Vector2(-60, 10), new Vector2(700, 80)), string.Empty);
 		quest.Prefab_Item.Slider = Make_Slider("Slider", item, Center, Center, new Vector2(-60, -80), new Vector2(700, 40), 100);
 		quest.Prefab_Item.Slider.interactable = false;
 		quest.Prefab_Item.Text_Progress = Add_TMP(UI("Text_Progress", quest.Prefab_Item.Slider.transform, Center, Center, Vector2.zero, new Vector2(300, 60)), string.Empty);
@@ -99,7 +99,7 @@ public partial class Manager_Scene
 	{
 		entry.MyButton = button;
 		entry.Image_BG = button.image;
-		entry.Text_Title = Add_TMP(UI("Text_Title", entry.transform, Center, Center, new Vector2(60, 0), new Vector2(500, 100)), string.Empty);
+		entry.Text_Title = Add_TMP(UI("Text_Name", entry.transform, Center, Center, new Vector2(60, 0), new Vector2(500, 100)), string.Empty);
 	}
 
 	static Sprite Named_Sprite(string name)

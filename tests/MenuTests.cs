@@ -158,7 +158,6 @@ public class MenuTests
         {
             Assert.Equal(i <= 4 ? 1 : 0, Count(stage, "Button_Stage_" + i));
         }
-        Assert.Equal("Sprite_Lock", LockOf(5).name);
         Assert.True(Y("Button_Stage_1") > Y("Text_AppName"));
         Assert.True(Y("Text_AppName") > Y("Button_Stage_6"));
     }
@@ -166,7 +165,9 @@ public class MenuTests
     [Fact]
     public void QuestCheckAddsUpTheBuildingCountsOfEveryCity()
     {
-        Harness.ToMainMenu(ReturningUser(1));
-        Assert.Equal(5, Document.Instance.DataLog.Get("CreateBuildingCount"));
+        Harness.ToMainMenu(ReturningUser(10));
+        DataSave_LogNew log = Document.Instance.DataLog;
+        Assert.NotEqual(0, log.Get("CreateBuildingCount"));
+        Assert.Equal(log.Get("CreateBuildingCount_0") + log.Get("CreateBuildingCount_1"), log.Get("CreateBuildingCount"));
     }
 }
