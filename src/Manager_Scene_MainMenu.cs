@@ -162,9 +162,9 @@ public partial class Manager_Scene
 	#region Stage
 
 	/// <summary>
-	/// Manager_Stage with the game camera and its canvas: the stage root with the board, the dock
-	/// (Control_BlockDock) and the game UI (Control_GameUI, shown by the stage). The play comes
-	/// with the stage issue.
+	/// Manager_Stage with the game camera and its canvas (shown by the stage): the stage root with
+	/// the board (Root_Map), the dock (Control_BlockDock) along the bottom and the game UI
+	/// (Control_GameUI) along the top; the piece and tile prefabs, and the tile sprites.
 	/// </summary>
 	static Manager_Stage Build_Stage(Transform prefabs)
 	{
@@ -177,30 +177,44 @@ public partial class Manager_Scene
 
 		Canvas canvas = Make_Canvas("Canvas_Game", root.transform, RenderMode.ScreenSpaceCamera, cameraGame);
 		stage.CanvasScaler_Game = canvas.GetComponent<CanvasScaler>();
+		canvas.gameObject.SetActive(false);
 
-		GameObject rootStage = Stretch("Root_Stage", canvas.transform);
-		stage.Root_Stage = rootStage.transform;
-		stage.Root_Map = Stretch("Root_Map", rootStage.transform, 40, stage.DockSize, 40, 200).transform;
+		stage.Root_Stage = Child("Root_Stage", canvas.transform).transform;
+		stage.Root_Map = Child("Root_Map", stage.Root_Stage).transform;
 
-		GameObject dockObj = Edge("Control_BlockDock", rootStage.transform, false, stage.DockSize);
+		GameObject dockObj = UI("Control_BlockDock", canvas.transform, Vector2.zero, new Vector2(1, 0), new Vector2(0, stage.DockSize / 2), new Vector2(0, stage.DockSize));
 		Control_BlockDock dock = dockObj.AddComponent<Control_BlockDock>();
 		dock.GameCamera = cameraGame;
 		dock.Manager = stage;
-		dock.Root_MapTile = Stretch("Root_MapTile", dockObj.transform).transform;
-		dock.Root_Map = Stretch("Root_Map", dockObj.transform).transform;
-		dock.Obj_Center = UI("Obj_Center", dockObj.transform, Center, Center, Vector2.zero, Vector2.zero);
+		dock.Root_MapTile = Child("Root_MapTile", dockObj.transform).transform;
+		dock.Root_Map = Child("Root_Map", dockObj.transform).transform;
+		dock.Obj_Center = Child("Obj_Center", dockObj.transform);
 		stage.Control_Dock = dock;
 
-		GameObject gameUI = Edge("Control_GameUI", rootStage.transform, true, 200);
+		GameObject gameUI = Edge("Control_GameUI", canvas.transform, true, 200);
 		Control_GameUI controlGameUI = gameUI.AddComponent<Control_GameUI>();
 		controlGameUI.Text_HintCount = Add_TMP(UI("Text_HintCount", gameUI.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-100, 0), new Vector2(160, 120)), string.Empty);
-		gameUI.SetActive(false);
+		Make_Button("Button_Hint", gameUI.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-280, 0), new Vector2(200, 120), "Hint", stage.OnClick_Hint);
+		Make_Button("Button_Back", gameUI.transform, new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(140, 0), new Vector2(200, 120), "Back", stage.OnClick_Back);
+		stage.Control_GameUI = controlGameUI;
 
-		GameObject tile = UI("Unit_Tile", prefabs, Center, Center, Vector2.zero, new Vector2(40, 40));
+		stage.Prefab_Block = Child("Unit_Block", prefabs).AddComponent<Unit_Block>();
+		stage.Prefab_Block.gameObject.AddComponent<PolygonCollider2D>();
+
+		// Tiles are drawn at a hundredth of their size, so the tile picture is 100 units (one cell).
+		Sprite tileSprite = Sprite.Create(new Texture2D(4, 4, TextureFormat.RGB24, false), new Rect(0, 0, 4, 4), Center, 0.04f);
+		GameObject tile = Child("Unit_Tile", prefabs);
 		Unit_Tile unitTile = tile.AddComponent<Unit_Tile>();
-		unitTile.MyImage = Add_Image(tile, Color.white);
+		unitTile.MySprite = tile.AddComponent<SpriteRenderer>();
+		unitTile.MySprite.sprite = tileSprite;
 		stage.Prefab_Tile = unitTile;
 		dock.Prefab_Tile = unitTile;
+
+		// One picture per tile index, plus the outlined ones 40 further on.
+		for (int i = 0; i < 80; i++)
+		{
+			GameObject.Find("Manager_Resource").GetComponent<Manager_Resource>().List_ColorBlock_Sprites.Add(tileSprite);
+		}
 
 		return stage;
 	}

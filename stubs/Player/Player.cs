@@ -355,8 +355,9 @@ public static class Player
 		return depth > 0 && shape.Clip.Meets(Box.Of(q));
 	}
 
-	// Placeholder sprites are one world unit square (Unity's bounds at 100 pixels per unit of a 100-pixel picture).
-	static Vector2 SpriteSize(Sprite sprite) => new Vector2(1, 1);
+	// Placeholder sprites are one world unit square (Unity's bounds at 100 pixels per unit of a 100-pixel picture),
+	// unless made with their own pixels per unit.
+	static Vector2 SpriteSize(Sprite sprite) => sprite.size;
 
 	static bool IsText(Component c) => c is Text || c is TMP_Text;
 

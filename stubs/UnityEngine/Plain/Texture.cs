@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine's Texture, Texture2D, TextureFormat, RenderTexture and Sprite (Unity engine): plain, they keep
 // their size and format and hold no pixels.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Player")]
+
 namespace UnityEngine
 {
     public enum TextureFormat
@@ -71,6 +73,11 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite();
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { size = rect.size / pixelsPerUnit };
         }
     }
 }

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class StageTests
+{
+    // Stage 1 of the first level through the stage page.
+    static void ToStage1(Dictionary<string, string> settings = null)
+    {
+        Harness.ToMainMenu(null, settings);
+        Harness.Run("click Item_City(Clone)", "wait 1", "click Item_Level(Clone)", "wait 1", "click Button_Stage_1", "wait 1.5");
+    }
+
+    static float[] At(string name)
+    {
+        Match m = Regex.Match(Harness.Run("find " + name), @"(?:center|point) (-?\d+),(-?\d+)");
+        return new[] { float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) };
+    }
+
+    // Drags piece n (1-based) so that it lands dx, dy cells off its solved place; a piece still in the
+    // dock is lifted two cells above the finger.
+    static void Drag(int n, int dx, int dy)
+    {
+        Unit_Block block = Manager_Stage.Instance.List_Blocks[n - 1];
+        float[] from = At(block.name), cell0 = At("board[0,0]");
+        float cell = At("board[1,0]")[0] - cell0[0];
+        Point solve = Manager_Stage.Instance.Position_Solve;
+        float lift = block.Current_State.CurrentState == BlockState_Dock.Instance ? 2 : 0;
+        float x = cell0[0] + (block.StartPosition.X + dx - solve.X + block.Center.x) * cell;
+        float y = cell0[1] + (block.StartPosition.Y + dy - solve.Y + block.Center.y - lift) * cell;
+        Harness.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from[0], from[1], x, y), "wait 1");
+    }
+
+    static string Cell(int x, int y)
+    {
+        return Regex.Match(Harness.Run($"inspect board[{x},{y}]"), @"mTileIndex = (\d+)").Groups[1].Value;
+    }
+
+    static bool InDock(int n)
+    {
+        return Manager_Stage.Instance.List_Blocks[n - 1].transform.parent == Manager_Stage.Instance.Control_Dock.Root_Map;
+    }
+
+    [Fact]
+    public void PiecesSnapOrReturnAndAFullBoardClearsTheStage()
+    {
+        ToStage1();
+        string screen = Harness.Run("screen");
+        Assert.Contains("board[0,0]", screen);
+        Assert.Contains("1_tile_", screen);
+        Assert.Contains("2_tile_", screen);
+
+        Drag(1, 0, 0);
+        Assert.False(InDock(1));
+        Point start = Manager_Stage.Instance.List_Blocks[0].StartPosition - Manager_Stage.Instance.Position_Solve;
+        Point tile = Manager_Stage.Instance.List_Blocks[0].List_Tiles[0].Position + start;
+        Assert.Equal("1", Cell(tile.X, tile.Y));
+
+        // One cell off its place, piece 2 meets piece 1 or the edge and goes back; piece 1 dropped off the
+        // board goes back and frees its cells.
+        Drag(2, -1, 0);
+        Assert.True(InDock(2));
+        Drag(1, 5, 0);
+        Assert.True(InDock(1));
+        Assert.Equal("0", Cell(tile.X, tile.Y));
+
+        Drag(2, 0, 0);
+        Drag(1, 0, 0);
+        Harness.Run("wait 3");
+        Assert.Equal(1, Document.Instance.StageIndex);
+        Assert.Equal(1, DataSave_LogNew.Load().Get("StageClearCount"));
+
+        Harness.Run("click Button_Back", "wait 1.5");
+        Assert.Matches("  Button_Stage_2 at", Harness.Run("screen"));
+    }
+}
