@@ -13,10 +13,19 @@ public class StageTests
         Harness.Run("click Item_City(Clone)", "wait 1", "click Item_Level(Clone)", "wait 1", "click Button_Stage_1", "wait 1.5");
     }
 
-    static float[] At(string name)
+    internal static float[] At(string name)
     {
         Match m = Regex.Match(Harness.Run("find " + name), @"(?:center|point) (-?\d+),(-?\d+)");
         return new[] { float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) };
+    }
+
+    // Screen point of the centre of block at its solved place moved by dx, dy cells.
+    internal static float[] Place(Unit_Block block, float dx, float dy)
+    {
+        float[] cell0 = At("board[0,0]");
+        float cell = At("board[1,0]")[0] - cell0[0];
+        Point solve = Manager_Stage.Instance.Position_Solve;
+        return new[] { cell0[0] + (block.StartPosition.X + dx - solve.X + block.Center.x) * cell, cell0[1] + (block.StartPosition.Y + dy - solve.Y + block.Center.y) * cell };
     }
 
     // Drags piece n (1-based) so that it lands dx, dy cells off its solved place; a piece still in the
@@ -24,13 +33,8 @@ public class StageTests
     static void Drag(int n, int dx, int dy)
     {
         Unit_Block block = Manager_Stage.Instance.List_Blocks[n - 1];
-        float[] from = At(block.name), cell0 = At("board[0,0]");
-        float cell = At("board[1,0]")[0] - cell0[0];
-        Point solve = Manager_Stage.Instance.Position_Solve;
-        float lift = block.Current_State.CurrentState == BlockState_Dock.Instance ? 2 : 0;
-        float x = cell0[0] + (block.StartPosition.X + dx - solve.X + block.Center.x) * cell;
-        float y = cell0[1] + (block.StartPosition.Y + dy - solve.Y + block.Center.y - lift) * cell;
-        Harness.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from[0], from[1], x, y), "wait 1");
+        float[] from = At(block.name), to = Place(block, dx, dy - (block.Current_State.CurrentState == BlockState_Dock.Instance ? 2 : 0));
+        Harness.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from[0], from[1], to[0], to[1]), "wait 1");
     }
 
     static string Cell(int x, int y)
@@ -74,5 +78,52 @@ public class StageTests
 
         Harness.Run("click Button_Back", "wait 1.5");
         Assert.Matches("  Button_Stage_2 at", Harness.Run("screen"));
+    }
+}
+
+public class HintTests
+{
+    static string StartWith(int nHint, double fMinutesSinceVideo, Dictionary<string, string> settings = null)
+    {
+        string dir = System.IO.Directory.CreateTempSubdirectory().FullName;
+        Manager_File.Path = dir;
+        DataSave_User user = new DataSave_User { HintCount = nHint, Last_ViewRewardHint = DateTime.Now.AddMinutes(-fMinutesSinceVideo) };
+        Manager_File.WriteEncryptJson("userdata.dat", user);
+        Harness.ToMainMenu(dir, settings);
+        return Harness.Run("click Item_City(Clone)", "wait 1", "click Item_Level(Clone)", "wait 1", "click Button_Stage_1", "wait 1.5", "screen");
+    }
+
+    [Fact]
+    public void AHintMovesACopyToItsPlaceAndSpendsOne()
+    {
+        Assert.Contains("Text_HintCount at 653,1213: \"3\"", StartWith(3, 60));
+        Unit_Block block = Manager_Stage.Instance.List_Blocks[0];
+
+        Assert.Contains("Text_HintCount at 653,1213: \"2\"", Harness.Run("click Button_Hint", "wait 1.5", "screen"));
+        Assert.Equal(2, Manager_File.ReadEncryptJson<DataSave_User>("userdata.dat").HintCount);
+        float[] place = StageTests.Place(block, 0, 0), copy = StageTests.At("Block_01_Clone");
+        Assert.InRange(copy[0] - place[0], -1, 1);
+        Assert.InRange(copy[1] - place[1], -1, 1);
+
+        Harness.Run("key Escape", "wait 1.5");
+        Assert.True(block.HintBlock == null);
+        Assert.Contains("Button_Stage_1 at", Harness.Run("screen"));
+    }
+
+    [Fact]
+    public void WithNoHintsAVideoGivesHintsAtMostEveryFiveMinutes()
+    {
+        StartWith(0, 60);
+        Assert.Contains("Watch a video", Harness.Run("click Button_Hint", "wait 0.5", "screen"));
+        string reward = Harness.Run("click Button_Yes", "wait 1", "screen");
+        Assert.Contains("\"+3\"", reward);
+        Assert.Contains("Text_HintCount at 653,1213: \"3\"", reward);
+        Assert.Equal(3, Manager_File.ReadEncryptJson<DataSave_User>("userdata.dat").HintCount);
+
+        StartWith(0, 4);
+        Assert.Contains("Next video in 0:5", Harness.Run("click Button_Hint", "wait 0.5", "screen"));
+
+        StartWith(0, 60, new Dictionary<string, string> { { "PLAYER_ADS_NOFILL", "1" } });
+        Assert.Contains("Not yet ready to video", Harness.Run("click Button_Hint", "wait 0.5", "click Button_Yes", "wait 1", "screen"));
     }
 }
