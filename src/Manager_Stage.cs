@@ -278,6 +278,7 @@ public class Manager_Stage : MonoBehaviour
 
     public void ShowBlock()
     {
+        Control_3DWorld.Instance.Hide_CompleteBuilding();
         CanvasScaler_Game.gameObject.SetActive(true);
     }
 
