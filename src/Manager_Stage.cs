@@ -183,7 +183,6 @@ public class Manager_Stage : MonoBehaviour
                 }
                 if (Current_Block != null)
                 {
-                    Current_Block.Prev_Touch_Position = pos;
                     Current_Block.Change_State(BlockState_Move.Instance);
                 }
                 break;
