@@ -746,12 +746,14 @@ public class Control_3DWorld : MonoBehaviour
         Invoke("Show_CompleteUI", 6f);
     }
 
+    public Button Button_CloseBuilding = null;
     /// <summary>
-    /// Invoked by name six seconds into the completion show; the completion issue makes it show
-    /// the button whose click ends the show (End_CompleteBuidling).
+    /// Invoked by name six seconds into the completion show: shows the button whose click ends the
+    /// show (End_CompleteBuidling).
     /// </summary>
     void Show_CompleteUI()
     {
+        Button_CloseBuilding.gameObject.SetActive(true);
     }
 
     public void End_CompleteBuidling()

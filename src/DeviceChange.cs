@@ -36,6 +36,8 @@ public class DeviceChange : MonoBehaviour
         };
 
         OnOrientationChange += Control_3DWorld.Instance.OnScreenRotationEvent;
+
+        StartCoroutine(CheckForChange());
     }
 
     IEnumerator CheckForChange()

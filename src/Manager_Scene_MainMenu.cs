@@ -27,10 +27,10 @@ public partial class Manager_Scene
 
 		new GameObject("Manager_Touch").AddComponent<Manager_Touch>();
 		new GameObject("Manager_Fade").AddComponent<Manager_Fade>();
-		new GameObject("Manager_World").AddComponent<Manager_World>();
 		Build_Resource();
 
 		Control_3DWorld world = Build_3DWorld(prefabs.transform);
+		Build_City(world, prefabs.transform);
 		Manager_Stage stage = Build_Stage(prefabs.transform);
 		Admob_NativeAdvanced nativeExit;
 		Build_Popup(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform, out nativeExit);
@@ -56,8 +56,7 @@ public partial class Manager_Scene
 	/// <summary>
 	/// Control_3DWorld on a root holding the world: sun, live map, the land the map drag hits, the
 	/// pan target with the three map cameras, and the canvas drawn by Camera_3DUI over the map
-	/// viewport (capture image, zoom buttons, logo, icon roots, banner). Cities come with the city
-	/// issue.
+	/// viewport (capture image, zoom buttons, logo, icon roots, banner); Build_City adds the cities.
 	/// </summary>
 	static Control_3DWorld Build_3DWorld(Transform prefabs)
 	{

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with runtime listeners.
+// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with runtime listeners, and the
+// persistent (inspector) listeners that UnityEditor.Events.UnityEventTools adds: serialised, so a clone calls its own copy.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,7 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> calls;
         List<UnityAction> Calls { get { return calls ?? (calls = new List<UnityAction>()); } }
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void AddListener(UnityAction call)
         {
@@ -31,6 +33,13 @@ namespace UnityEngine.Events
         // Listeners added or removed while invoking take effect from the next Invoke, as in Unity.
         public void Invoke()
         {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.target != null)
+                {
+                    call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
+                }
+            }
             foreach (UnityAction call in Calls.ToArray())
             {
                 call();
@@ -55,6 +64,25 @@ namespace UnityEngine.Events
             {
                 call(arg0);
             }
+        }
+    }
+
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+    }
+}
+
+namespace UnityEditor.Events
+{
+    public static class UnityEventTools
+    {
+        // The call's target must be a UnityEngine.Object, as in the inspector.
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+        {
+            unityEvent.m_PersistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
         }
     }
 }
