@@ -245,6 +245,7 @@ public partial class Manager_Scene
 
 		Control_Popup popupBuilding = Make_Popup("Popup_RewardBuilding", popup.Root_Popup, true, false, "OK");
 		popup.Transform_RewardPosition = UI("Transform_RewardPosition", popupBuilding.transform, Center, Center, new Vector2(0, 50), new Vector2(300, 300)).transform;
+		popup.List_RewardObjects.Add(Add_Image(UI("Reward_Building", prefabs, Center, Center, Vector2.zero, new Vector2(300, 300)), Color.white).gameObject);
 
 		Control_Popup popupCity = Make_Popup("Popup_NewCity", popup.Root_Popup, true, false, "OK");
 		popupCity.Image_Desc = Add_RawImage(UI("Image_Desc", popupCity.transform, Center, Center, new Vector2(0, 50), new Vector2(600, 300)));

@@ -1,0 +1,76 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CityTests
+{
+	static Control_3DWorld World => Control_3DWorld.Instance;
+	static Control_CityObject City => World.List_CityObjects[0];
+
+	// Boots a game whose level 0 of city 0 is cleared up to the given stage index, as saved.
+	static void ToMainMenuCleared(int nStage)
+	{
+		Harness.ToMainMenu();
+		Document.Instance.UserData.List_ClearCitys[0].List_ClearLevels[0] = nStage;
+		Document.Instance.Save();
+		Harness.ToMainMenu(Harness.DataDir);
+	}
+
+	static Vector2 Where(string name)
+	{
+		string[] p = Harness.Run("find " + name).Split(' ')[2].Split(',');
+		return new Vector2(float.Parse(p[0]), float.Parse(p[1]));
+	}
+
+	[Fact]
+	public void BuildingsGoUpWithProgressAndTheirIconsMoveTheCamera()
+	{
+		Harness.ToMainMenu();
+		Control_GroupBuilding first = City.List_GroupBuildings[0];
+		Assert.Equal(eBuilding_State.BuildStart, first.State);
+		Assert.NotNull(first.Obj_Fence);
+		Assert.Contains("Prefab_BuildingInfo(Clone)", Harness.Run("screen"));
+
+		Harness.Run("click Prefab_BuildingInfo(Clone)", "wait 1.5");
+		Assert.Contains("[Old Town]", Harness.Run("screen"));
+		Assert.Equal(16, World.Camera_Map.orthographicSize);
+
+		// The last stage of the building is cleared; the stage starts the show as Manager_Stage does.
+		Document.Instance.ClearStage(new PlayData_Stage { DataStage = first.DataLevel.List_Stage[4], UseHintCount = 1 });
+		World.Show_CompleteBuilding(City.Find_CompleteBuilding(0, 4));
+		Assert.DoesNotContain("Button_CloseBuilding", Harness.Run("wait 5", "screen"));
+		Assert.Contains("Button_CloseBuilding", Harness.Run("wait 1.5", "screen"));
+		Assert.True(first.Obj_Fence == null);
+		Assert.NotNull(first.Icon_New);
+		Harness.Run("click Button_CloseBuilding");
+		Assert.True(World.Camera_Map.gameObject.activeSelf);
+
+		Harness.Run("click Prefab_NewBuilding(Clone)", "wait 1.5");
+		Vector3 target = World.Camera_Target.transform.position;
+		Assert.Equal(first.transform.position.x + 5, target.x, 1);
+		Assert.Equal(8, World.Camera_Map.orthographicSize);
+		Assert.DoesNotContain("Prefab_NewBuilding(Clone)", Harness.Run("screen"));
+	}
+
+	[Fact]
+	public void TheRewardVideoButtonGivesTheNextRewardBuilding()
+	{
+		ToMainMenuCleared(4);
+		Control_RewardBuilding reward = City.List_RewardBuildings.First(b => b.Index == 2);
+		Assert.Equal(reward, City.Current_RewardBuilding);
+		Assert.False(reward.gameObject.activeSelf);
+
+		Vector2 button = Where("Collider_Reward");
+		Harness.Run($"tap {button.x} {button.y}", "wait 0.5");
+		Assert.Contains("Watch the reward video", Harness.Run("inspect Text_Desc"));
+		Harness.Run("click Button_Yes", "wait 0.5", "click Button_Yes", "wait 0.5");
+
+		Assert.True(reward.gameObject.activeSelf);
+		Assert.Equal(eBuilding_State.Built, reward.State);
+		Assert.Contains(2, Document.Instance.UserData.List_ClearCitys[0].List_GetRewardedBuildings);
+		Assert.Equal(1, Document.Instance.GetLog(eQuest_Type.ViewRewardVideoCount_WantReward));
+		Assert.Equal(2, Document.Instance.DataLog.Get("CreateBuildingCount_0"));
+		Assert.NotNull(reward.cloneMaterial);
+		Assert.Null(City.Current_RewardBuilding);
+	}
+}
