@@ -16,6 +16,8 @@ public partial class Manager_Scene
 	static void Build_City(Control_3DWorld world, Transform prefabs)
 	{
 		Transform root3D = world.Obj_Root_World3D.transform;
+		// Camera_3DUI draws only the UI over the map; the city is drawn by the map cameras.
+		world.Camera_3DUI.cullingMask = 1 << LayerMask.NameToLayer("UI");
 
 		Manager_World manager = new GameObject("Manager_World").AddComponent<Manager_World>();
 		foreach (Point size in BuildingSizes)
@@ -54,7 +56,7 @@ public partial class Manager_Scene
 		world.Particle_FireWorks = fireworks;
 
 		// The billboard whose tap opens the banner view; both banner cameras look at it.
-		GameObject banner = Make_Billboard("Banner", city, new Vector3(-12, 0, 12), 4);
+		GameObject banner = Make_Billboard("Billboard_Banner", city, new Vector3(-12, 0, 12), 4);
 		banner.transform.tag = "Banner";
 		world.Banner_Camera.transform.SetParent(root3D);
 		world.Banner_Camera.transform.position = banner.transform.position + world.Banner_Camera.transform.rotation * new Vector3(0, 0, -500);

@@ -18,7 +18,8 @@ public class CityTests
 
 	static Vector2 Where(string name)
 	{
-		string[] p = Harness.Run("find " + name).Split(' ')[2].Split(',');
+		string[] w = Harness.Run("find " + name).Split(' ');
+		string[] p = w[System.Array.IndexOf(w, "center") + 1].Split(',');
 		return new Vector2(float.Parse(p[0]), float.Parse(p[1]));
 	}
 
@@ -72,5 +73,40 @@ public class CityTests
 		Assert.Equal(2, Document.Instance.DataLog.Get("CreateBuildingCount_0"));
 		Assert.NotNull(reward.cloneMaterial);
 		Assert.Null(City.Current_RewardBuilding);
+	}
+
+	[Fact]
+	public void TheMapPansZoomsTurnsShowsTheBannerAndKeepsASnapshot()
+	{
+		Harness.ToMainMenu();
+		Texture snapshot = World.Image_Render.texture;
+		Harness.Run("drag 600 1200 440 1200", "wait 0.5");
+		Assert.True(World.Camera_Target.transform.position.x > 10);
+		Assert.NotEqual(snapshot, World.Image_Render.texture);
+		Assert.True(World.Image_Render.gameObject.activeSelf && !World.ActiveMap.activeSelf);
+
+		Harness.Run("pinch 500 1200 300 200", "wait 0.5");
+		float zoom = World.Camera_Map.orthographicSize;
+		Assert.InRange(zoom, 29, 30);
+
+		Harness.Run("click Button_ZoomIn", "wait 0.5");
+		Assert.Equal(new Rect(0, 0, 1, 1), World.Camera_Map.rect);
+		Harness.Run("orientation LandscapeRight", "wait 1");
+		Assert.Equal(DeviceOrientation.LandscapeRight, World.Orientation);
+		Harness.Run("click Button_ZoomOut", "wait 0.5");
+		Assert.Equal(new Rect(0, 0.75f, 1, 0.25f), World.Camera_Map.rect);
+		Assert.Equal(zoom, World.Camera_Map.orthographicSize, 3);
+
+		Vector3 pose = World.Camera_Map.transform.position;
+		Vector2 banner = Where("Billboard_Banner");
+		Harness.Run($"tap {banner.x} {banner.y}", "wait 1");
+		Assert.Contains("Button_Banner_Install", Harness.Run("screen"));
+		Assert.Equal(World.Banner_Camera.transform.position, World.Camera_Map.transform.position);
+		Harness.Run("click Button_Banner_Back", "wait 1");
+		Assert.DoesNotContain("Button_Banner_Install", Harness.Run("screen"));
+		Assert.Equal(pose, World.Camera_Map.transform.position);
+
+		Harness.Run("click Toggle_Graphic", "wait 0.5");
+		Assert.True(World.ActiveMap.activeSelf && !World.Image_Render.gameObject.activeSelf);
 	}
 }

@@ -253,6 +253,8 @@ public static class Player
 
 	static bool Draws(Camera c) => c != null && c.enabled && c.gameObject.activeInHierarchy && c.targetTexture == null;
 
+	static bool Sees(Camera c, Component t) => (c.cullingMask & (1 << t.gameObject.layer)) != 0;
+
 	static Box CamBox(Camera c)
 	{
 		Rect r = c.rect;
@@ -375,7 +377,7 @@ public static class Player
 			List<(Shape, float)> drawn = new List<(Shape, float)>();
 			foreach (SpriteRenderer sr in sprites)
 			{
-				if (SpriteShape(sr, cam, out Shape sh, out float z))
+				if (Sees(cam, sr) && SpriteShape(sr, cam, out Shape sh, out float z))
 				{
 					sh.Opaque = sr.color.a >= 0.999f;
 					drawn.Add((sh, z));
@@ -549,7 +551,7 @@ public static class Player
 			{
 				foreach (Camera cam in Cameras().AsEnumerable().Reverse())
 				{
-					if (SpriteShape(sr, cam, out sh, out _))
+					if (Sees(cam, sr) && SpriteShape(sr, cam, out sh, out _))
 					{
 						via = " via " + cam.name;
 						break;
@@ -565,7 +567,7 @@ public static class Player
 				continue;
 			}
 			Vector3 wp = t.position;
-			Camera seen = Cameras().AsEnumerable().Reverse().FirstOrDefault(c => c.WorldToScreenPoint(wp).z > 0 && CamBox(c).Has(c.WorldToScreenPoint(wp).x, c.WorldToScreenPoint(wp).y));
+			Camera seen = Cameras().AsEnumerable().Reverse().FirstOrDefault(c => Sees(c, t) && c.WorldToScreenPoint(wp).z > 0 && CamBox(c).Has(c.WorldToScreenPoint(wp).x, c.WorldToScreenPoint(wp).y));
 			if (seen != null)
 			{
 				Vector3 p = seen.WorldToScreenPoint(wp);

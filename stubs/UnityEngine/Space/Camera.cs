@@ -25,6 +25,8 @@ namespace UnityEngine
         public float depth { get; set; }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
+        // The layers it draws, one bit a layer; the player draws world sprites only through cameras that see their layer.
+        public int cullingMask { get; set; } = -1;
 
         static Camera()
         {
