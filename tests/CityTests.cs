@@ -109,4 +109,126 @@ public class CityTests
 		Harness.Run("click Toggle_Graphic", "wait 0.5");
 		Assert.True(World.ActiveMap.activeSelf && !World.Image_Render.gameObject.activeSelf);
 	}
+
+	// Presses R (a random hour) until the forced light update gives the wanted night flag.
+	static void PressRUntil(bool bNight)
+	{
+		for (int i = 0; i < 200 && (i == 0 || World.isNight != bNight); i++)
+		{
+			Harness.Run("key R");
+		}
+	}
+
+	[Fact]
+	public void LightsAndTheTowerFollowTheSunForTheHour()
+	{
+		Harness.ToMainMenu();
+		foreach (bool bNight in new[] { true, false })
+		{
+			PressRUntil(bNight);
+			float altitude = World.SunLight.GetSunAltitude();
+			Assert.Equal(bNight, altitude < 20 || altitude > 90);
+			Assert.All(World.List_Lights, light => Assert.Equal(bNight, light.enabled));
+			Assert.Equal(3, World.List_Lights.Count);
+			Assert.Equal(bNight, World.Control_SkyTree.IsOn);
+		}
+	}
+
+	// Sets the sun to the first morning minute at or above the altitude.
+	static void SunAt(float altitude)
+	{
+		for (int m = 0; m < 720 && World.SunLight.GetSunAltitude() < altitude; m++)
+		{
+			World.SunLight.SetTime(m / 60, m % 60, 0);
+		}
+	}
+
+	[Fact]
+	public void LampsWindowsAndMusicSwitchBelowTenAndHoldAboveFourteen()
+	{
+		Harness.ToMainMenu();
+		World.isNight = false;
+		World.SunLight.SetTime(0, 0, 0);
+		SunAt(9);
+		World.UpdateLight();
+		Assert.True(World.isNight);
+		Assert.Equal(2, Manager_Sound.Instance.CurrentBGMIndex);
+		Assert.Equal((Color)new Color32(210, 176, 116, 255), World.Material_Lamp.color);
+
+		SunAt(15);
+		World.UpdateLight();
+		Assert.True(World.isNight);
+
+		World.SunLight.SetTime(0, 0, 0);
+		SunAt(11);
+		World.UpdateLight();
+		Assert.False(World.isNight);
+		Assert.Equal(1, Manager_Sound.Instance.CurrentBGMIndex);
+		Assert.Equal((Color)new Color32(80, 90, 105, 255), World.Material_Lamp.color);
+
+		SunAt(12);
+		World.UpdateLight();
+		Assert.False(World.isNight);
+	}
+
+	[Fact]
+	public void BuildingStatesFollowTheClearedStagesOfTheirLevel()
+	{
+		ToMainMenuCleared(6);
+		eBuilding_State[] states = City.List_GroupBuildings.Select(b => b.State).ToArray();
+		Assert.Equal(new[] { eBuilding_State.Built, eBuilding_State.BuildStart, eBuilding_State.BuildStart, eBuilding_State.NotStart }, states);
+		Assert.False(City.List_GroupBuildings[3].gameObject.activeSelf);
+		Assert.NotNull(City.List_GroupBuildings[1].Icon_Info);
+		Assert.True(City.List_GroupBuildings[0].Obj_Fence == null);
+		Assert.Equal(3, City.Find_NextBuildingStage(0, 6));
+		Assert.Equal("Mobile/DiffuseGrayScale", World.List_CityObjects[1].Mat_SharedMaterial.shader.name);
+		Assert.Equal("Mobile/Diffuse", City.Mat_SharedMaterial.shader.name);
+	}
+
+	[Fact]
+	public void TheNextRewardBuildingNeedsFiveClearsAReadyVideoAndItsBuildingBuilt()
+	{
+		ToMainMenuCleared(3);
+		Assert.Equal(-1, City.Find_NextRewardBuilding());
+		Document.Instance.SetLog_Set("StageClearCount", 5);
+		Assert.Equal(-1, City.Find_NextRewardBuilding());
+
+		ToMainMenuCleared(4);
+		Assert.Equal(2, City.List_RewardBuildings[City.Find_NextRewardBuilding()].Index);
+		Admob.Instance.State_Reward = eState_Admob_Reward.NotReady;
+		Assert.Equal(-1, City.Find_NextRewardBuilding());
+		Admob.Instance.State_Reward = eState_Admob_Reward.Ready;
+		Document.Instance.UserData.List_ClearCitys[0].List_GetRewardedBuildings.Add(2);
+		City.Refresh_RewardBuilding();
+		Assert.Equal(-1, City.Find_NextRewardBuilding());
+		Assert.False(City.Button3D_RewardVideo.activeSelf);
+	}
+
+	static void DragMany(int nCount, int nDx)
+	{
+		for (int i = 0; i < nCount; i++)
+		{
+			Harness.Run($"drag {360 - nDx / 2} 1250 {360 + nDx / 2} 1250 0.25");
+		}
+	}
+
+	[Fact]
+	public void PanningStopsAtTheBoundsOfTheOpenCitiesAndZoomStaysInItsLimits()
+	{
+		Harness.ToMainMenu();
+		DragMany(6, 340);
+		Assert.Equal(new Vector3(-50, 0, 50), World.Camera_Target.transform.localPosition);
+		DragMany(6, -340);
+		Assert.Equal(new Vector3(50, 0, -50), World.Camera_Target.transform.localPosition);
+
+		Document.Instance.UserData.MaxOpenCity = 1;
+		World.Refresh_CityObject();
+		DragMany(10, -340);
+		Assert.Equal(new Vector3(150, 0, -50), World.Camera_Target.transform.localPosition);
+
+		Harness.Run("pinch 360 1200 100 600");
+		Assert.Equal(5, World.Camera_Map.orthographicSize);
+		Harness.Run("pinch 360 1200 700 100");
+		Assert.Equal(40, World.Camera_Animation.orthographicSize);
+	}
 }
