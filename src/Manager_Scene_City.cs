@@ -19,7 +19,7 @@ public partial class Manager_Scene
 		// Camera_3DUI draws only the UI over the map; the city is drawn by the map cameras.
 		world.Camera_3DUI.cullingMask = 1 << LayerMask.NameToLayer("UI");
 
-		Manager_World manager = new GameObject("Manager_World").AddComponent<Manager_World>();
+		Manager_World manager = GameObject.Find("Manager_World").GetComponent<Manager_World>();
 		foreach (Point size in BuildingSizes)
 		{
 			manager.List_Prefab_Fences.Add(Child("Fence_" + size.X + "x" + size.Y, prefabs).AddComponent<Control_SimpleAnimation>());

@@ -27,6 +27,7 @@ public partial class Manager_Scene
 
 		new GameObject("Manager_Touch").AddComponent<Manager_Touch>();
 		new GameObject("Manager_Fade").AddComponent<Manager_Fade>();
+		new GameObject("Manager_World").AddComponent<Manager_World>();
 		Build_Resource();
 
 		Control_3DWorld world = Build_3DWorld(prefabs.transform);
