@@ -43,14 +43,13 @@ public class CityTests
 		Assert.Contains("Button_CloseBuilding", Harness.Run("wait 1.5", "screen"));
 		Assert.True(first.Obj_Fence == null);
 		Assert.NotNull(first.Icon_New);
-		Harness.Run("click Button_CloseBuilding");
-		Assert.True(World.Camera_Map.gameObject.activeSelf);
 
 		Harness.Run("click Prefab_NewBuilding(Clone)", "wait 1.5");
-		Vector3 target = World.Camera_Target.transform.position;
-		Assert.Equal(first.transform.position.x + 5, target.x, 1);
+		Assert.Equal(first.transform.position.x + 5, World.Camera_Target.transform.position.x, 1);
 		Assert.Equal(8, World.Camera_Map.orthographicSize);
 		Assert.DoesNotContain("Prefab_NewBuilding(Clone)", Harness.Run("screen"));
+		Harness.Run("click Button_CloseBuilding");
+		Assert.True(World.Camera_Map.gameObject.activeSelf);
 	}
 
 	[Fact]
