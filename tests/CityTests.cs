@@ -131,6 +131,13 @@ public class CityTests
 			Assert.Equal(3, World.List_Lights.Count);
 			Assert.Equal(bNight, World.Control_SkyTree.IsOn);
 		}
+
+		// The clock shows the hour; the clouds drift.
+		float hour = 30 * (System.DateTime.Now.Hour % 12 + System.DateTime.Now.Minute / 60f);
+		Assert.Equal((360 - hour) % 360, GameObject.Find("Obj_Hour").transform.rotation.eulerAngles.z, 1.0);
+		float cloud = GameObject.Find("Cloud_0").transform.position.x;
+		Harness.Run("wait 1");
+		Assert.NotEqual(cloud, GameObject.Find("Cloud_0").transform.position.x);
 	}
 
 	// Sets the sun to the first morning minute at or above the altitude.
