@@ -29,9 +29,6 @@ namespace Your.Namespace.Here18Feb19022002803.Lists
                 if (i == List_Items.Count)
                 {
                     ControlMenuItem_City item = Instantiate(Prefab_Item, Content);
-                    item.MyButton.onClick.AddListener(item.OnClick);
-                    item.Button_Up.onClick.AddListener(item.OnClick_Up);
-                    item.Button_Down.onClick.AddListener(item.OnClick_Down);
                     item.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -i * fHeight);
                     List_Items.Add(item);
                 }

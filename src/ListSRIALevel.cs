@@ -23,7 +23,6 @@ namespace Your.Namespace.Here18Feb20091235155.Lists
                 {
                     MyListItemViewsHolder holder = new MyListItemViewsHolder();
                     holder.Control = Instantiate(Prefab_Item, Content);
-                    holder.Control.MyButton.onClick.AddListener(holder.Control.OnClick);
                     holder.Control.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -i * fHeight);
                     List_Holders.Add(holder);
                 }

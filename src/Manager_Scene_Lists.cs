@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEditor.Events;
 
 /// <summary>
 /// The fade and the menu lists: each page's ScrollView gets a Content and its adapter the entry
@@ -28,6 +29,9 @@ public partial class Manager_Scene
 		city.Prefab_Item.Text_Chapter = Add_TMP(UI("Text_Chapter", item, Center, Center, new Vector2(60, 60), new Vector2(500, 80)), string.Empty);
 		city.Prefab_Item.Button_Up = Make_Button("Button_Up", item, new Vector2(1, 1), new Vector2(1, 1), new Vector2(-80, -80), new Vector2(120, 120), "Up", null);
 		city.Prefab_Item.Button_Down = Make_Button("Button_Down", item, new Vector2(1, 0), new Vector2(1, 0), new Vector2(-80, 80), new Vector2(120, 120), "Down", null);
+		UnityEventTools.AddPersistentListener(city.Prefab_Item.MyButton.onClick, city.Prefab_Item.OnClick);
+		UnityEventTools.AddPersistentListener(city.Prefab_Item.Button_Up.onClick, city.Prefab_Item.OnClick_Up);
+		UnityEventTools.AddPersistentListener(city.Prefab_Item.Button_Down.onClick, city.Prefab_Item.OnClick_Down);
 
 		var level = ((ControlMenu_Level)menu.List_Menes[1]).ListSria;
 		level.Parents = (ControlMenu_Level)menu.List_Menes[1];
@@ -36,6 +40,7 @@ public partial class Manager_Scene
 		Bind_Entry(level.Prefab_Item, level.Prefab_Item.GetComponent<UI_Button>());
 		level.Prefab_Item.Text_Chapter = Add_TMP(UI("Text_Chapter", level.Prefab_Item.transform, new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(150, 0), new Vector2(200, 80)), string.Empty);
 		level.Prefab_Item.Image_Selected = Add_Image(UI("Image_Selected", level.Prefab_Item.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-80, 0), new Vector2(60, 60)), Color.white);
+		UnityEventTools.AddPersistentListener(level.Prefab_Item.MyButton.onClick, level.Prefab_Item.OnClick);
 
 		var stage = ((ControlMenu_Stage)menu.List_Menes[2]).ScrollSria;
 		stage.Content = Make_Content(stage.transform);
