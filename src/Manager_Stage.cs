@@ -222,7 +222,7 @@ public class Manager_Stage : MonoBehaviour
 
         Data_Stage stage = PlayData.DataStage;
         Control_GroupBuilding building = null;
-        if (bFirstClear && stage.Leveling != -1)
+        if (bFirstClear)
         {
             building = Control_3DWorld.Instance.List_CityObjects[Document.Instance.CityIndex].Find_CompleteBuilding(Document.Instance.LevelIndex, stage.Index);
         }
