@@ -53,6 +53,7 @@ public class MenuTests
         Assert.Equal(1, Count(stage, "Button_Stage_1"));
         Assert.Equal(0, Count(stage, "Button_Stage_2"));
         Assert.Equal("Sprite_Lock", LockOf(6).name);
+        Assert.Equal("Sprite_BuildingStage", LockOf(5).name);
         Assert.Contains("Ad headline", stage);
 
         Harness.Run("click Button_Stage_1", "wait 1.5");
@@ -122,6 +123,7 @@ public class MenuTests
         Harness.Run("click Button_Menu_Quest", "wait 1", "tap 360 460", "wait 1");
         Assert.Equal(1, DataSave_LogNew.Load().Get("quest_10000"));
         Assert.Contains(1, Document.Instance.UserData.List_ClearCitys[0].List_GetRewardedBuildings);
+        Assert.Contains(Control_3DWorld.Instance.List_CityObjects[0].List_RewardBuildings, b => b.Index == 1 && b.gameObject.activeSelf);
         Assert.Equal(eQuest_State.NoMoreQuest, Document.Instance.List_PlayingQuest[2].State);
         Assert.Contains("Text_QuestClear at 693,107: \"1\"", Harness.Run("screen"));
     }

@@ -79,6 +79,28 @@ public class StageTests
         Harness.Run("click Button_Back", "wait 1.5");
         Assert.Matches("  Button_Stage_2 at", Harness.Run("screen"));
     }
+
+    [Fact]
+    public void ClearingABuildingsLastStageShowsItsCompletion()
+    {
+        ToStage1();
+        for (int stage = 0; stage < 5; stage++)
+        {
+            for (int n = 1; n <= Manager_Stage.Instance.List_Blocks.Count; n++)
+            {
+                Drag(n, 0, 0);
+            }
+            Harness.Run("wait 3");
+        }
+        Assert.Contains("Button_CloseBuilding", Harness.Run("wait 5", "screen"));
+        Control_GroupBuilding building = Control_3DWorld.Instance.List_CityObjects[0].List_GroupBuildings[0];
+        Assert.True(building.Obj_Fence == null);
+        Assert.NotNull(building.Icon_New);
+
+        Harness.Run("click Button_CloseBuilding", "wait 2");
+        Assert.Equal(5, Document.Instance.StageIndex);
+        Assert.Contains("board[0,0]", Harness.Run("screen"));
+    }
 }
 
 public class HintTests
