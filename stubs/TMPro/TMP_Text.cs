@@ -7,7 +7,7 @@ namespace TMPro
 {
     public abstract partial class TMP_Text : Graphic
     {
-        [SerializeField] protected string m_text = "";
+        [SerializeField] string m_text = "";
 
         public virtual string text
         {

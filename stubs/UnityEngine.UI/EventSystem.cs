@@ -64,7 +64,7 @@ namespace UnityEngine.EventSystems
             return t.gameObject;
         }
 
-        protected virtual void OnEnable()
+        void OnEnable()
         {
             if (!systems.Contains(this))
             {
@@ -72,7 +72,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        protected virtual void OnDisable()
+        void OnDisable()
         {
             systems.Remove(this);
         }
@@ -106,19 +106,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // The screen rectangle (pixels, origin bottom left) that a Graphic covers, through its root canvas: an overlay
-        // canvas (or camera mode without a worldCamera) has world units in pixels, else through the canvas's camera.
-        public static bool GraphicScreenRect(Graphic g, out Rect r)
-        {
-            r = new Rect(0f, 0f, 0f, 0f);
-            Canvas root = RootCanvas(g.transform);
-            if (root == null)
-            {
-                return false;
-            }
-            return ScreenRect(g.rectTransform, EventCamera(root), out r);
-        }
-
+        // The screen rectangle (pixels, origin bottom left) that a rect covers, seen through cam (none: world units are pixels).
         static bool ScreenRect(RectTransform rt, Camera cam, out Rect r)
         {
             Vector3[] corners = new Vector3[4];
@@ -139,11 +127,7 @@ namespace UnityEngine.EventSystems
         // The camera that shows a root canvas: none for overlay (or camera mode without a camera), as Unity's raycaster.
         internal static Camera EventCamera(Canvas root)
         {
-            if (root.renderMode == RenderMode.ScreenSpaceOverlay)
-            {
-                return null;
-            }
-            return root.renderMode == RenderMode.WorldSpace && root.worldCamera == null ? Camera.main : root.worldCamera;
+            return root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
         }
 
         internal static Canvas RootCanvas(Transform t)
@@ -285,7 +269,7 @@ namespace UnityEngine.EventSystems
             return hits.Count > 0 ? hits[0].gameObject : null;
         }
 
-        protected virtual void Update()
+        void Update()
         {
             if (current != this)
             {

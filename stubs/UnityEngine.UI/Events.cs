@@ -31,7 +31,7 @@ namespace UnityEngine.Events
         }
 
         // Listeners added or removed while invoking take effect from the next Invoke, as in Unity.
-        public void Invoke()
+        internal void Invoke()
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
@@ -58,7 +58,7 @@ namespace UnityEngine.Events
             Calls.Add(call);
         }
 
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in Calls.ToArray())
             {

@@ -37,7 +37,7 @@ namespace UnityEngine.UI
         internal abstract void SetLayout();
 
         // Unity rebuilds layouts before the canvas draws; here once a frame after the scripts' LateUpdate work.
-        protected virtual void LateUpdate()
+        void LateUpdate()
         {
             CalculateLayoutInputHorizontal();
             SetLayout();
@@ -109,12 +109,12 @@ namespace UnityEngine.UI
 
         public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; Handle(); } }
 
-        protected virtual void OnEnable()
+        void OnEnable()
         {
             Handle();
         }
 
-        protected virtual void Update()
+        void Update()
         {
             Handle();
         }

@@ -35,10 +35,7 @@ namespace UnityEngine.UI
     {
         public enum Transition
         {
-            None,
-            ColorTint,
-            SpriteSwap,
-            Animation
+            ColorTint = 1
         }
 
         protected enum SelectionState
@@ -123,7 +120,7 @@ namespace UnityEngine.UI
             }
         }
 
-        protected virtual void Awake()
+        void Awake()
         {
             if (m_TargetGraphic == null)
             {
@@ -131,14 +128,14 @@ namespace UnityEngine.UI
             }
         }
 
-        protected virtual void OnEnable()
+        void OnEnable()
         {
             hasSelection = EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject;
             isPointerDown = false;
             DoStateTransition(currentSelectionState, true);
         }
 
-        protected virtual void OnDisable()
+        void OnDisable()
         {
             isPointerInside = false;
             isPointerDown = false;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): data path and version from settings, OpenURL printed and recorded, Quit.
+// Stand-in for UnityEngine.Application (Unity engine): data path and version from settings, OpenURL printed, Quit.
 using System;
 using System.IO;
 
@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            Engine.OpenedUrls.Add(url);
             Engine.Out.WriteLine("OpenURL: " + url);
         }
 

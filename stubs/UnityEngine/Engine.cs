@@ -14,11 +14,10 @@ namespace UnityEngine
         internal const float FixedStep = 0.02f;
 
         public static Action<int> SceneBuilder;
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
         public static bool QuitRequested;
-        public static bool Loading { get; private set; }
+        static bool Loading { get; set; }
         public static TextWriter Out = Console.Out;
-        public static List<string> OpenedUrls = new List<string>();
 
         public static Vector3 MousePosition;
         public static bool MouseButton0;
@@ -81,7 +80,6 @@ namespace UnityEngine
             suspend = 0;
             Loading = false;
             QuitRequested = false;
-            OpenedUrls.Clear();
             MousePosition = Vector3.zero;
             MouseButton0 = false;
             KeysDown.Clear();
@@ -139,7 +137,7 @@ namespace UnityEngine
             }
         }
 
-        public static void SendMessage(string objectName, string method, string arg)
+        internal static void SendMessage(string objectName, string method, string arg)
         {
             NextFrame(() =>
             {

@@ -13,10 +13,6 @@ namespace UnityEngine
         internal string tagName = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object", Type.EmptyTypes)
-        {
-        }
-
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
         }

@@ -4,8 +4,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceCamera = 1
     }
 
     public partial class Canvas : Behaviour
@@ -15,7 +14,7 @@ namespace UnityEngine
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
         // Canvas units per screen pixel divisor, as a CanvasScaler sets it.
-        public float scaleFactor = 1f;
+        internal float scaleFactor = 1f;
         internal float planeDistance = 100f;
 
         internal Canvas()

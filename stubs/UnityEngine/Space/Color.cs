@@ -5,9 +5,9 @@ namespace UnityEngine
 {
     public partial struct Color
     {
-        public float r;
-        public float g;
-        public float b;
+        internal float r;
+        internal float g;
+        internal float b;
         public float a;
 
         public Color(float r, float g, float b, float a)
@@ -34,10 +34,10 @@ namespace UnityEngine
 
     public partial struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
+        internal byte r;
+        internal byte g;
+        internal byte b;
+        internal byte a;
 
         public Color32(byte r, byte g, byte b, byte a)
         {

@@ -6,10 +6,10 @@ namespace UnityEngine
 {
     public partial struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
         internal Quaternion(float x, float y, float z, float w)
         {

@@ -156,7 +156,7 @@ namespace UnityEngine
                 Canvas c = go?.GetComponent<Canvas>();
                 drivenBy = c != null && c.isRootCanvas ? c : null;
             }
-            if (drivenBy is not null && !drivenBy.destroyed && drivenBy.renderMode != RenderMode.WorldSpace)
+            if (drivenBy is not null && !drivenBy.destroyed)
             {
                 drivenBy.Drive(this);
             }
