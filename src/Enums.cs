@@ -149,10 +149,8 @@ public enum ADID_Type
 /// </summary>
 public enum eMenu_Type
 {
-    City = 0,
     Level = 1,
     Stage = 2,
-    Quest = 3,
 }
 
 /// <summary>
