@@ -15,12 +15,10 @@ public partial class Manager_Scene
 	// Reference resolution of every canvas (portrait 1080x1920, as Manager_Popup.Set_Camera_UI).
 	static readonly Vector2 ReferenceResolution = new Vector2(1080, 1920);
 
-	static Texture2D m_BlankTexture;
 	static Sprite m_BlankSprite;
 
 	public static void Build(int sceneIndex)
 	{
-		m_BlankTexture = null;
 		m_BlankSprite = null;
 
 		switch ((eScene)sceneIndex)
@@ -69,15 +67,14 @@ public partial class Manager_Scene
 
 	/// <summary>
 	/// One AudioSource per eSound_BGM / eSound_Effect index, named after the enum member. BGMs go up
-	/// to index 2 at least: the city plays 1 by day and 2 by night.
+	/// to index 2: the city plays 1 by day and 2 by night.
 	/// </summary>
 	static void Build_Sound(Transform parent)
 	{
 		GameObject obj = Child("Manager_Sound", parent);
 		Manager_Sound sound = obj.AddComponent<Manager_Sound>();
 
-		int nBGM = Mathf.Max(3, Count_Enum(typeof(eSound_BGM)));
-		for (int i = 0; i < nBGM; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			sound.BGMs.Add(Make_Audio("BGM_" + Name_Enum(typeof(eSound_BGM), i), obj.transform, 300));
 		}
@@ -178,9 +175,7 @@ public partial class Manager_Scene
 	{
 		if (m_BlankSprite == null)
 		{
-			m_BlankTexture = new Texture2D(4, 4, TextureFormat.RGB24, false);
-			m_BlankSprite = Sprite.Create(m_BlankTexture, new Rect(0, 0, 4, 4), Center);
-			m_BlankSprite.name = "Sprite_Blank";
+			m_BlankSprite = Named_Sprite("Sprite_Blank");
 		}
 		return m_BlankSprite;
 	}
@@ -257,10 +252,7 @@ public partial class Manager_Scene
 		GameObject obj = UI(name, parent, anchorMin, anchorMax, pos, size);
 		Slider slider = obj.AddComponent<Slider>();
 		slider.targetGraphic = Add_Image(obj, Color.white);
-		if (fMax != 1)
-		{
-			slider.maxValue = fMax;
-		}
+		slider.maxValue = fMax;
 		return slider;
 	}
 

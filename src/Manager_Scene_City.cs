@@ -13,13 +13,9 @@ public partial class Manager_Scene
 	static readonly Point[] BuildingSizes = new Point[] { new Point(1, 1), new Point(2, 1), new Point(2, 2), new Point(3, 3) };
 	static readonly Vector3[] BuildingPlaces = new Vector3[] { new Vector3(-6, 0, -6), new Vector3(6, 0, -6), new Vector3(-6, 0, 6), new Vector3(6, 0, 6) };
 
-	static void Build_City(Control_3DWorld world, Transform prefabs)
+	static void Build_City(Control_3DWorld world, Manager_World manager, Transform prefabs)
 	{
 		Transform root3D = world.Obj_Root_World3D.transform;
-		// Camera_3DUI draws only the UI over the map; the city is drawn by the map cameras.
-		world.Camera_3DUI.cullingMask = 1 << LayerMask.NameToLayer("UI");
-
-		Manager_World manager = GameObject.Find("Manager_World").GetComponent<Manager_World>();
 		foreach (Point size in BuildingSizes)
 		{
 			manager.List_Prefab_Fences.Add(Child("Fence_" + size.X + "x" + size.Y, prefabs).AddComponent<Control_SimpleAnimation>());
@@ -58,13 +54,8 @@ public partial class Manager_Scene
 		// The billboard whose tap opens the banner view; both banner cameras look at it.
 		GameObject banner = Make_Billboard("Billboard_Banner", city, new Vector3(-12, 0, 12), 4);
 		banner.transform.tag = "Banner";
-		world.Banner_Camera.transform.SetParent(root3D);
-		world.Banner_Camera.transform.position = banner.transform.position + world.Banner_Camera.transform.rotation * new Vector3(0, 0, -500);
-		world.Banner_Camera.orthographicSize = 6;
-		world.Banner_Camera_Full.transform.SetParent(root3D);
-		world.Banner_Camera_Full.transform.rotation = Quaternion.Euler(30, 45, 90);
-		world.Banner_Camera_Full.transform.position = banner.transform.position + world.Banner_Camera_Full.transform.rotation * new Vector3(0, 0, -500);
-		world.Banner_Camera_Full.orthographicSize = 6;
+		world.Banner_Camera = Make_BannerCamera("Banner_Camera", root3D, banner.transform.position, Quaternion.Euler(30, 45, 0));
+		world.Banner_Camera_Full = Make_BannerCamera("Banner_Camera_Full", root3D, banner.transform.position, Quaternion.Euler(30, 45, 90));
 		Make_Button("Button_Banner_Back", world.RectTrans_Banner, new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(160, 0), new Vector2(260, 120), "Back", world.OnClick_Banner);
 
 		GameObject clock = Child("Control_Clock", city);
@@ -92,6 +83,20 @@ public partial class Manager_Scene
 		UnityEventTools.AddPersistentListener(world.Prefab_NewBuilding.MyButton.onClick, world.Prefab_NewBuilding.OnClick_New);
 
 		new GameObject("DeviceChange").AddComponent<DeviceChange>();
+	}
+
+	/// <summary>
+	/// A disabled camera the banner view moves the map to: 500 units back from the billboard at
+	/// target along rotation, drawing the map's viewport.
+	/// </summary>
+	static Camera Make_BannerCamera(string name, Transform parent, Vector3 target, Quaternion rotation)
+	{
+		Camera camera = Make_Camera(name, parent, 6, 0);
+		camera.transform.rotation = rotation;
+		camera.transform.position = target + rotation * new Vector3(0, 0, -500);
+		camera.rect = new Rect(0, 0.75f, 1, 0.25f);
+		camera.enabled = false;
+		return camera;
 	}
 
 	/// <summary>

@@ -3,23 +3,15 @@ using UnityEngine.UI;
 using UnityEditor.Events;
 
 /// <summary>
-/// The fade and the menu lists: each page's ScrollView gets a Content and its adapter the entry
+/// The menu lists: each page's ScrollView gets a Content and its adapter the entry
 /// prefab (city, level, a row of five stage buttons, quest).
 /// </summary>
 public partial class Manager_Scene
 {
-	static void Build_Fade()
+	static void Build_Lists(ControlMenu_City cityPage, ControlMenu_Level levelPage, ControlMenu_Stage stagePage, ControlMenu_Quest questPage, Transform prefabs)
 	{
-		Canvas canvas = Make_Canvas("Canvas_Fade", null, RenderMode.ScreenSpaceOverlay, null);
-		Manager_Fade fade = canvas.gameObject.AddComponent<Manager_Fade>();
-		fade.Image_Fade = Add_Image(Stretch("Image_Fade", canvas.transform), Color.black);
-		fade.Image_Fade.gameObject.SetActive(false);
-	}
-
-	static void Build_Lists(Manager_MainMenu menu, Transform prefabs)
-	{
-		var city = menu.List_Menes[0].GetComponentInChildren<Your.Namespace.Here18Feb19022002803.Lists.ListSRIACity>();
-		city.Parents = (ControlMenu_City)menu.List_Menes[0];
+		var city = cityPage.GetComponentInChildren<Your.Namespace.Here18Feb19022002803.Lists.ListSRIACity>();
+		city.Parents = cityPage;
 		city.Content = Make_Content(city.transform);
 		city.Prefab_Item = Make_Entry("Item_City", prefabs, 320).AddComponent<ControlMenuItem_City>();
 		Transform item = city.Prefab_Item.transform;
@@ -33,8 +25,8 @@ public partial class Manager_Scene
 		UnityEventTools.AddPersistentListener(city.Prefab_Item.Button_Up.onClick, city.Prefab_Item.OnClick_Up);
 		UnityEventTools.AddPersistentListener(city.Prefab_Item.Button_Down.onClick, city.Prefab_Item.OnClick_Down);
 
-		var level = ((ControlMenu_Level)menu.List_Menes[1]).ListSria;
-		level.Parents = (ControlMenu_Level)menu.List_Menes[1];
+		var level = levelPage.ListSria;
+		level.Parents = levelPage;
 		level.Content = Make_Content(level.transform);
 		level.Prefab_Item = Make_Entry("Item_Level", prefabs, 200).AddComponent<ControlMenuItem_Level>();
 		Bind_Entry(level.Prefab_Item, level.Prefab_Item.GetComponent<UI_Button>());
@@ -42,7 +34,7 @@ public partial class Manager_Scene
 		level.Prefab_Item.Image_Selected = Add_Image(UI("Image_Selected", level.Prefab_Item.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-80, 0), new Vector2(60, 60)), Color.white);
 		UnityEventTools.AddPersistentListener(level.Prefab_Item.MyButton.onClick, level.Prefab_Item.OnClick);
 
-		var stage = ((ControlMenu_Stage)menu.List_Menes[2]).ScrollSria;
+		var stage = stagePage.ScrollSria;
 		stage.Content = Make_Content(stage.transform);
 		GameObject row = Edge("Item_StageGroup", prefabs, true, 280);
 		stage.Prefab_Item = row.AddComponent<ControlMenuItem_StageGroup>();
@@ -59,8 +51,8 @@ public partial class Manager_Scene
 			stage.Prefab_Item.List_StageItem.Add(stageItem);
 		}
 
-		var quest = menu.List_Menes[3].GetComponentInChildren<Your.Namespace.Here18Mar14031740099.Lists.ListSRIAQuest>();
-		quest.Parents = (ControlMenu_Quest)menu.List_Menes[3];
+		var quest = questPage.GetComponentInChildren<Your.Namespace.Here18Mar14031740099.Lists.ListSRIAQuest>();
+		quest.Parents = questPage;
 		quest.Content = Make_Content(quest.transform);
 		quest.Prefab_Item = Make_Entry("Item_Quest", prefabs, 300).AddComponent<ControlMenuItem_Quest>();
 		item = quest.Prefab_Item.transform;

@@ -27,18 +27,26 @@ public partial class Manager_Scene
 
 		new GameObject("Manager_Touch").AddComponent<Manager_Touch>();
 		Build_Fade();
-		new GameObject("Manager_World").AddComponent<Manager_World>();
-		Build_Resource();
+		Manager_World manager = new GameObject("Manager_World").AddComponent<Manager_World>();
+		Manager_Resource resource = Build_Resource();
 
 		Control_3DWorld world = Build_3DWorld(prefabs.transform);
-		Build_City(world, prefabs.transform);
-		Manager_Stage stage = Build_Stage(prefabs.transform);
+		Build_City(world, manager, prefabs.transform);
+		Manager_Stage stage = Build_Stage(resource, prefabs.transform);
 		// The popup canvas comes after the menu's so that it draws over it.
 		Manager_MainMenu menu = Build_Menu(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform);
-		Build_Popup(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform, out menu.Control_Natives[2]);
+		menu.Control_Natives[2] = Build_Popup(cameraMenu, stage.Control_Dock.GameCamera, world, prefabs.transform);
 	}
 
-	static void Build_Resource()
+	static void Build_Fade()
+	{
+		Canvas canvas = Make_Canvas("Canvas_Fade", null, RenderMode.ScreenSpaceOverlay, null);
+		Manager_Fade fade = canvas.gameObject.AddComponent<Manager_Fade>();
+		fade.Image_Fade = Add_Image(Stretch("Image_Fade", canvas.transform), Color.black);
+		fade.Image_Fade.gameObject.SetActive(false);
+	}
+
+	static Manager_Resource Build_Resource()
 	{
 		Manager_Resource resource = new GameObject("Manager_Resource").AddComponent<Manager_Resource>();
 		resource.Mat_GrayScale = Make_Material("Mat_GrayScale");
@@ -50,6 +58,7 @@ public partial class Manager_Scene
 			resource.List_CityTextures.Add(new Texture2D(4, 4, TextureFormat.RGB24, false));
 			resource.List_CityFlagSprites.Add(BlankSprite());
 		}
+		return resource;
 	}
 
 	#region 3D World
@@ -57,7 +66,8 @@ public partial class Manager_Scene
 	/// <summary>
 	/// Control_3DWorld on a root holding the world: sun, live map, the land the map drag hits, the
 	/// pan target with the three map cameras, and the canvas drawn by Camera_3DUI over the map
-	/// viewport (capture image, zoom buttons, logo, icon roots, banner); Build_City adds the cities.
+	/// viewport (capture image, zoom buttons, logo, icon roots, banner); Build_City adds the cities
+	/// and the banner cameras.
 	/// </summary>
 	static Control_3DWorld Build_3DWorld(Transform prefabs)
 	{
@@ -82,10 +92,8 @@ public partial class Manager_Scene
 		world.Camera_Map = Make_MapCamera("Camera_Map", world.Camera_Target.transform, 10);
 		world.Camera_Animation = Make_MapCamera("Camera_Animation", world.Camera_Target.transform, 11);
 		world.Camera_3DUI = Make_MapCamera("Camera_3DUI", world.Camera_Target.transform, 12);
-		world.Banner_Camera = Make_MapCamera("Banner_Camera", world.Camera_Target.transform, 0);
-		world.Banner_Camera.enabled = false;
-		world.Banner_Camera_Full = Make_MapCamera("Banner_Camera_Full", world.Camera_Target.transform, 0);
-		world.Banner_Camera_Full.enabled = false;
+		// Camera_3DUI draws only the UI over the map; the city is drawn by the map cameras.
+		world.Camera_3DUI.cullingMask = 1 << LayerMask.NameToLayer("UI");
 
 		Canvas canvas = Make_Canvas("Canvas_3DUI", root3D, RenderMode.ScreenSpaceCamera, world.Camera_3DUI);
 		world.RectTransform_CanvasUI = Rect(canvas.gameObject);
@@ -166,7 +174,7 @@ public partial class Manager_Scene
 	/// the board (Root_Map), the dock (Control_BlockDock) along the bottom and the game UI
 	/// (Control_GameUI) along the top; the piece and tile prefabs, and the tile sprites.
 	/// </summary>
-	static Manager_Stage Build_Stage(Transform prefabs)
+	static Manager_Stage Build_Stage(Manager_Resource resource, Transform prefabs)
 	{
 		GameObject root = new GameObject("Manager_Stage");
 		Manager_Stage stage = root.AddComponent<Manager_Stage>();
@@ -213,7 +221,7 @@ public partial class Manager_Scene
 		// One picture per tile index, plus the outlined ones 40 further on.
 		for (int i = 0; i < 80; i++)
 		{
-			GameObject.Find("Manager_Resource").GetComponent<Manager_Resource>().List_ColorBlock_Sprites.Add(tileSprite);
+			resource.List_ColorBlock_Sprites.Add(tileSprite);
 		}
 
 		return stage;
@@ -226,9 +234,9 @@ public partial class Manager_Scene
 	/// <summary>
 	/// Manager_Popup on its own canvas. List_PrefabPopup by index: 0 OK and 1 yes/no are prefabs
 	/// cloned per call; 2 exit (with its native ad), 3 hint reward, 4 building reward and 5 new city
-	/// wait hidden under Root_Popup.
+	/// wait hidden under Root_Popup. Returns the exit popup's native ad.
 	/// </summary>
-	static Manager_Popup Build_Popup(Camera cameraMenu, Camera cameraGame, Control_3DWorld world, Transform prefabs, out Admob_NativeAdvanced nativeExit)
+	static Admob_NativeAdvanced Build_Popup(Camera cameraMenu, Camera cameraGame, Control_3DWorld world, Transform prefabs)
 	{
 		Canvas canvas = Make_Canvas("Canvas_Popup", null, RenderMode.ScreenSpaceCamera, cameraMenu);
 		Manager_Popup popup = canvas.gameObject.AddComponent<Manager_Popup>();
@@ -248,21 +256,21 @@ public partial class Manager_Scene
 
 		popup.Root_Popup = Stretch("Root_Popup", rootPopup.transform).transform;
 
-		Control_Popup popupOK = Make_Popup("Popup_OK", prefabs, true, false, "OK");
-		Control_Popup popupYesNo = Make_Popup("Popup_YesNo", prefabs, true, true, "Yes");
+		Control_Popup popupOK = Make_Popup("Popup_OK", prefabs, false, "OK");
+		Control_Popup popupYesNo = Make_Popup("Popup_YesNo", prefabs, true, "Yes");
 		popupOK.IsDelete = popupYesNo.IsDelete = true;
 
-		Control_Popup popupExit = Make_Popup("Popup_Exit", popup.Root_Popup, true, true, "Yes");
+		Control_Popup popupExit = Make_Popup("Popup_Exit", popup.Root_Popup, true, "Yes");
 		popupExit.Type = ePopup_Type.GameExit;
-		nativeExit = Make_Native("NativeAD_Exit", popupExit.transform, Center, Center, new Vector2(0, 0), new Vector2(860, 280), ADID_Type.NativeAdvanced);
+		Admob_NativeAdvanced nativeExit = Make_Native("NativeAD_Exit", popupExit.transform, Center, Center, new Vector2(0, 0), new Vector2(860, 280), ADID_Type.NativeAdvanced);
 
-		Control_Popup popupHint = Make_Popup("Popup_RewardHint", popup.Root_Popup, true, false, "OK");
+		Control_Popup popupHint = Make_Popup("Popup_RewardHint", popup.Root_Popup, false, "OK");
 
-		Control_Popup popupBuilding = Make_Popup("Popup_RewardBuilding", popup.Root_Popup, true, false, "OK");
+		Control_Popup popupBuilding = Make_Popup("Popup_RewardBuilding", popup.Root_Popup, false, "OK");
 		popup.Transform_RewardPosition = UI("Transform_RewardPosition", popupBuilding.transform, Center, Center, new Vector2(0, 50), new Vector2(300, 300)).transform;
 		popup.List_RewardObjects.Add(Add_Image(UI("Reward_Building", prefabs, Center, Center, Vector2.zero, new Vector2(300, 300)), Color.white).gameObject);
 
-		Control_Popup popupCity = Make_Popup("Popup_NewCity", popup.Root_Popup, true, false, "OK");
+		Control_Popup popupCity = Make_Popup("Popup_NewCity", popup.Root_Popup, false, "OK");
 		popupCity.Image_Desc = Add_RawImage(UI("Image_Desc", popupCity.transform, Center, Center, new Vector2(0, 50), new Vector2(600, 300)));
 
 		popup.List_PrefabPopup.AddRange(new Control_Popup[] { popupOK, popupYesNo, popupExit, popupHint, popupBuilding, popupCity });
@@ -271,13 +279,13 @@ public partial class Manager_Scene
 			popup.List_PrefabPopup[i].gameObject.SetActive(false);
 		}
 
-		return popup;
+		return nativeExit;
 	}
 
 	/// <summary>
 	/// A popup panel: title, description and Yes / No buttons (Control_Popup wires them in Init).
 	/// </summary>
-	static Control_Popup Make_Popup(string name, Transform parent, bool bYes, bool bNo, string yes)
+	static Control_Popup Make_Popup(string name, Transform parent, bool bNo, string yes)
 	{
 		GameObject obj = UI(name, parent, Center, Center, Vector2.zero, new Vector2(900, 800));
 		Add_Image(obj, Color_Panel);
@@ -286,11 +294,8 @@ public partial class Manager_Scene
 		popup.Text_Title = Add_TMP(Edge("Text_Title", obj.transform, true, 150), string.Empty);
 		popup.Text_Desc = Add_TMP(Edge("Text_Desc", obj.transform, true, 150, 150), string.Empty);
 
-		float fX = (bYes && bNo) ? 200 : 0;
-		if (bYes)
-		{
-			popup.Button_Yes = Make_Button("Button_Yes", obj.transform, Bottom, Bottom, new Vector2(fX, 100), new Vector2(300, 120), yes, null);
-		}
+		float fX = bNo ? 200 : 0;
+		popup.Button_Yes = Make_Button("Button_Yes", obj.transform, Bottom, Bottom, new Vector2(fX, 100), new Vector2(300, 120), yes, null);
 		if (bNo)
 		{
 			popup.Button_No = Make_Button("Button_No", obj.transform, Bottom, Bottom, new Vector2(-fX, 100), new Vector2(300, 120), "No", null);
@@ -431,7 +436,7 @@ public partial class Manager_Scene
 		menu.BG_QuestClear = UI("BG_QuestClear", drag.List_MenuButtons[MenuIndex_Quest].transform, badge, badge, new Vector2(-40, -40), new Vector2(70, 70));
 		Add_Image(menu.BG_QuestClear, Color.white);
 		menu.Text_QuestClear = Add_TMP(Stretch("Text_QuestClear", menu.BG_QuestClear.transform), string.Empty);
-		Build_Lists(menu, prefabs);
+		Build_Lists(city, level, stagePage, quest, prefabs);
 		return menu;
 	}
 
@@ -449,7 +454,7 @@ public partial class Manager_Scene
 
 	/// <summary>
 	/// The top bar: navigation text, then the settings row (graphics toggle, music and effect
-	/// sliders 0..100, the consent button's holder, the new-version button).
+	/// sliders 0..100, the consent button's holder, the new-version button) and the more-games button.
 	/// </summary>
 	static void Build_MenuTop(Manager_MainMenu menu, Transform parent)
 	{
@@ -466,7 +471,8 @@ public partial class Manager_Scene
 
 		menu.Button_NewVersion = Make_Button("Button_NewVersion", row.transform, new Vector2(0.875f, 0), new Vector2(1, 1), Vector2.zero, Vector2.zero, "Update", menu.OnClick_NoticeVersion);
 
-		Build_Store(menu, top.transform);
+		Vector2 corner = new Vector2(1, 1);
+		Make_Button("Button_MoreGames", top.transform, corner, corner, new Vector2(-130, -60), new Vector2(220, 100), "More games", menu.OnClick_MoreGames);
 	}
 
 	#endregion

@@ -14,7 +14,6 @@ public partial class Manager_Scene
 
 	public static void Build(string sceneName)
 	{
-		m_BlankTexture = null;
 		m_BlankSprite = null;
 
 		Child("EventSystem", null).AddComponent<EventSystem>();

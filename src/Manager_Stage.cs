@@ -118,7 +118,6 @@ public class Manager_Stage : MonoBehaviour
         }
 
         Manager_Touch.Instance.SetCurrentCamera(eState_Camera.Game);
-        Control_GameUI.gameObject.SetActive(true);
         Refresh_HintCount();
         IsPlay = true;
     }
