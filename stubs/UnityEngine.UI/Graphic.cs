@@ -11,14 +11,11 @@ namespace UnityEngine.UI
         internal Color crossFadeColor = Color.white;
         int fadeId;
 
-        // A Graphic requires a RectTransform, as Unity's [RequireComponent] gives it one.
+        // Unity's [RequireComponent] gives a Graphic a RectTransform; here UI objects are made with one (the start class
+        // passes typeof(RectTransform)).
         public RectTransform rectTransform
         {
-            get
-            {
-                RectTransform rt = transform as RectTransform;
-                return rt != null ? rt : gameObject.AddComponent<RectTransform>();
-            }
+            get { return transform as RectTransform; }
         }
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }

@@ -13,11 +13,7 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform
         {
-            get
-            {
-                RectTransform rt = transform as RectTransform;
-                return rt != null ? rt : gameObject.AddComponent<RectTransform>();
-            }
+            get { return transform as RectTransform; }
         }
 
         // Collects the active RectTransform children that the layout places.

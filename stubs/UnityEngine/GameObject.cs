@@ -109,12 +109,9 @@ namespace UnityEngine
 
         internal Component AddComponentInternal(Type t)
         {
+            // The transform comes with the object (a RectTransform when one was asked for at creation).
             if (typeof(Transform).IsAssignableFrom(t))
             {
-                if (typeof(RectTransform).IsAssignableFrom(t) && !(tr is RectTransform))
-                {
-                    ReplaceTransform();
-                }
                 return tr;
             }
             Component c = (Component)Serial.Create(t);
@@ -126,38 +123,6 @@ namespace UnityEngine
                 Engine.behaviours.Add(mb);
             }
             return c;
-        }
-
-        void ReplaceTransform()
-        {
-            Transform old = tr;
-            Transform rt = (Transform)Serial.Create(typeof(RectTransform));
-            rt.go = this;
-            Transform p = old.parent;
-            int idx = p == null ? -1 : p.children.IndexOf(old);
-            Transform[] kids = old.children.ToArray();
-            Engine.suspend++;
-            try
-            {
-                old.SetParent(null, false);
-                tr = rt;
-                components[components.IndexOf(old)] = rt;
-                if (p != null)
-                {
-                    rt.SetParent(p, false);
-                    rt.SetSiblingIndex(idx);
-                }
-                foreach (Transform k in kids)
-                {
-                    k.SetParent(rt, false);
-                }
-                rt.CopyPoseFrom(old);
-            }
-            finally
-            {
-                Engine.suspend--;
-            }
-            old.destroyed = true;
         }
 
         public T GetComponent<T>()

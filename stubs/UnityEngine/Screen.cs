@@ -5,8 +5,9 @@ namespace UnityEngine
 {
     public partial class Screen
     {
-        static int w = 1080, h = 1920;
-        static int pendingW = -1, pendingH = -1;
+        // All set by ResetFromSettings, which Engine.Reset runs before anything else.
+        static int w, h;
+        static int pendingW, pendingH;
 
         public static int width
         {
@@ -23,7 +24,7 @@ namespace UnityEngine
             get { return new Rect(0f, 0f, w, h); }
         }
 
-        public static int sleepTimeout { get; set; } = -2;
+        public static int sleepTimeout { get; set; }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -41,6 +42,7 @@ namespace UnityEngine
             pendingW = pendingH = -1;
         }
 
+        // The defaults: 1080x1920 unless PLAYER_SCREEN ("WxH") says otherwise, nothing pending, the system sleep setting (-2).
         internal static void ResetFromSettings()
         {
             w = 1080;

@@ -1,4 +1,5 @@
-// Stand-in for Unity's serialiser as the engine uses it: field defaults on component creation and field copies on Instantiate.
+// Stand-in for Unity's serialiser as the engine uses it: field defaults on component creation, field copies on Instantiate,
+// and the empty values JsonUtility writes for null fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -99,7 +100,7 @@ namespace UnityEngine
             }
         }
 
-        static object Default(Type t, int depth)
+        internal static object Default(Type t, int depth)
         {
             if (t == typeof(string))
             {

@@ -95,23 +95,10 @@ namespace UnityEngine
                 this.field = field;
             }
 
+            // A null field is written as the empty value Unity's serialiser gives it.
             public object GetValue(object target)
             {
-                object v = field.GetValue(target);
-                if (v != null)
-                {
-                    return v;
-                }
-                Type t = field.FieldType;
-                if (t == typeof(string))
-                {
-                    return "";
-                }
-                if (t.IsArray)
-                {
-                    return Array.CreateInstance(t.GetElementType(), 0);
-                }
-                return Serial.Create(t);
+                return field.GetValue(target) ?? Serial.Default(field.FieldType, 0);
             }
 
             public void SetValue(object target, object value)

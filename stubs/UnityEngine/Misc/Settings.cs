@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's QualitySettings, SleepTimeout and LayerMask (Unity engine): the shadow distance kept as set,
-// the never-sleep constant, and the project's layer names.
+// the never-sleep constant, and the layer names the game looks up.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,13 +16,9 @@ namespace UnityEngine
 
     public partial struct LayerMask
     {
-        // Unity's builtin layers, then the project's own user layer (user layers start at 8).
+        // The layers the game looks up by name: Unity's builtin UI layer and the project's first user layer.
         static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
-            { "Default", 0 },
-            { "TransparentFX", 1 },
-            { "Ignore Raycast", 2 },
-            { "Water", 4 },
             { "UI", 5 },
             { "World3D_Always", 8 },
         };

@@ -39,10 +39,6 @@ namespace UnityEngine
             {
                 value = new AndroidJavaObject("android.app.Activity");
             }
-            else if (className == "android.content.Context" && fieldName == "AUDIO_SERVICE")
-            {
-                value = "audio";
-            }
             else if (typeof(FieldType) == typeof(AndroidJavaObject))
             {
                 value = new AndroidJavaObject("java.lang.Object");

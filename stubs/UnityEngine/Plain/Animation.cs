@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Animation, AnimationClip and AnimationState (Unity engine): plain, an Animation keeps its clips
-// and which one plays, and moves nothing.
+// Stand-in for UnityEngine's Animation, AnimationClip and AnimationState (Unity engine): plain, an Animation has only its
+// default clip, which is its one state; Play answers whether there is a clip and moves nothing.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -17,18 +17,12 @@ namespace UnityEngine
     public partial class Animation : Behaviour, IEnumerable
     {
         public AnimationClip clip;
-        // The clips set on the component (Unity's inspector list); the default clip counts as one when the list is empty.
-        internal List<AnimationClip> clips = new List<AnimationClip>();
-        internal AnimationClip playing;
 
+        // The default clip is the only state.
         List<AnimationState> States()
         {
             List<AnimationState> states = new List<AnimationState>();
-            foreach (AnimationClip c in clips)
-            {
-                states.Add(new AnimationState { clip = c });
-            }
-            if (clip != null && !clips.Contains(clip))
+            if (clip != null)
             {
                 states.Add(new AnimationState { clip = clip });
             }
@@ -47,7 +41,6 @@ namespace UnityEngine
 
         public bool Play()
         {
-            playing = clip;
             return clip != null;
         }
     }

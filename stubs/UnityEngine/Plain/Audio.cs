@@ -4,8 +4,7 @@ namespace UnityEngine
 {
     public partial class AudioClip : Object
     {
-        // A blank placeholder clip: five minutes of silence.
-        internal float clipLength = 300f;
+        internal float clipLength;
 
         AudioClip()
         {

@@ -61,7 +61,8 @@ namespace UnityEngine
         }
     }
 
-    // A blank placeholder picture; size is in world units (Unity's bounds size at 100 pixels per unit).
+    // A blank placeholder picture; size is in world units: rect size / pixelsPerUnit when that is given, else 1x1 (not
+    // Unity's 100 pixels per unit; the start class's sprite sizes rely on the 1x1).
     public partial class Sprite : Object
     {
         internal Vector2 size = new Vector2(1f, 1f);

@@ -21,7 +21,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentRef; }
-            set { SetParent(value); }
         }
 
         public int childCount
@@ -155,11 +154,6 @@ namespace UnityEngine
         internal Matrix4x4 WorldToLocal()
         {
             return LocalToWorld().inverse;
-        }
-
-        internal Vector3 TransformPoint(Vector3 p)
-        {
-            return LocalToWorld().MultiplyPoint(p);
         }
 
         internal Vector3 InverseTransformPoint(Vector3 p)
