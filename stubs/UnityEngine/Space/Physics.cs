@@ -29,7 +29,10 @@ namespace UnityEngine
     {
         internal static readonly List<Collider> all = new List<Collider>();
 
-        public bool enabled { get; set; } = true;
+        // Kept in serialised fields (as Unity's m_Enabled, m_Center, ...) so Instantiate copies them.
+        [SerializeField] bool m_Enabled = true;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
         static Collider()
         {
@@ -69,9 +72,13 @@ namespace UnityEngine
     public partial class BoxCollider : Collider
     {
         // In the collider's local space.
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public bool isTrigger { get; set; }
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+        [SerializeField] bool m_IsTrigger;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
         internal BoxCollider()
         {
