@@ -72,20 +72,13 @@ namespace GoogleMobileAds.Api
 
     public partial class BannerView
     {
-        internal readonly string adUnitId;
-        internal readonly AdSize adSize;
-        internal readonly AdPosition position;
         internal bool loaded;
-        internal bool visible = true;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            this.adUnitId = adUnitId;
-            this.adSize = adSize;
-            this.position = position;
         }
 
         public void LoadAd(AdRequest request)
@@ -106,7 +99,6 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            visible = true;
             if (loaded)
             {
                 AdNetwork.Shown("banner", null);
@@ -115,13 +107,11 @@ namespace GoogleMobileAds.Api
 
         public void Hide()
         {
-            visible = false;
         }
     }
 
     public partial class InterstitialAd
     {
-        internal readonly string adUnitId;
         bool loaded;
         bool destroyed;
         AdRequest request;
@@ -132,7 +122,6 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId)
         {
-            this.adUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)

@@ -9,7 +9,6 @@ namespace GoogleMobileAds.Api
 {
     public partial class AdLoader
     {
-        internal readonly string adUnitId;
         internal readonly bool appInstall;
         internal readonly bool content;
         int loads;
@@ -20,7 +19,6 @@ namespace GoogleMobileAds.Api
 
         AdLoader(Builder builder)
         {
-            adUnitId = builder.adUnitId;
             appInstall = builder.appInstall;
             content = builder.content;
         }
@@ -50,13 +48,11 @@ namespace GoogleMobileAds.Api
 
         public partial class Builder
         {
-            internal readonly string adUnitId;
             internal bool appInstall;
             internal bool content;
 
             public Builder(string adUnitId)
             {
-                this.adUnitId = adUnitId;
             }
 
             public Builder ForNativeAppInstallAd()
@@ -90,19 +86,11 @@ namespace GoogleMobileAds.Api
 
     public partial class NativeAppInstallAd
     {
-        // The objects registered for each asset, by asset name.
-        internal Dictionary<string, List<GameObject>> registered = new Dictionary<string, List<GameObject>>();
         readonly Texture2D icon = new Texture2D(128, 128, TextureFormat.RGB24, false);
         readonly List<Texture2D> images = new List<Texture2D> { new Texture2D(1200, 627, TextureFormat.RGB24, false) };
 
         internal NativeAppInstallAd()
         {
-        }
-
-        bool Register(string asset, GameObject gameObject)
-        {
-            registered[asset] = new List<GameObject> { gameObject };
-            return true;
         }
 
         public string GetHeadlineText()
@@ -132,50 +120,41 @@ namespace GoogleMobileAds.Api
 
         public bool RegisterHeadlineTextGameObject(GameObject gameObject)
         {
-            return Register("headline", gameObject);
+            return true;
         }
 
         public bool RegisterBodyTextGameObject(GameObject gameObject)
         {
-            return Register("body", gameObject);
+            return true;
         }
 
         public bool RegisterCallToActionGameObject(GameObject gameObject)
         {
-            return Register("callToAction", gameObject);
+            return true;
         }
 
         public bool RegisterIconImageGameObject(GameObject gameObject)
         {
-            return Register("icon", gameObject);
+            return true;
         }
 
         public bool RegisterAdChoicesLogoGameObject(GameObject gameObject)
         {
-            return Register("adChoices", gameObject);
+            return true;
         }
 
         public int RegisterImageGameObjects(List<GameObject> gameObjects)
         {
-            registered["images"] = new List<GameObject>(gameObjects);
             return gameObjects.Count;
         }
     }
 
     public partial class NativeContentAd
     {
-        // The objects registered for each asset, by asset name.
-        internal Dictionary<string, List<GameObject>> registered = new Dictionary<string, List<GameObject>>();
         readonly List<Texture2D> images = new List<Texture2D> { new Texture2D(1200, 627, TextureFormat.RGB24, false) };
 
         internal NativeContentAd()
         {
-        }
-
-        bool Register(string asset, GameObject gameObject)
-        {
-            registered[asset] = new List<GameObject> { gameObject };
-            return true;
         }
 
         public string GetHeadlineText()
@@ -200,27 +179,26 @@ namespace GoogleMobileAds.Api
 
         public bool RegisterHeadlineTextGameObject(GameObject gameObject)
         {
-            return Register("headline", gameObject);
+            return true;
         }
 
         public bool RegisterBodyTextGameObject(GameObject gameObject)
         {
-            return Register("body", gameObject);
+            return true;
         }
 
         public bool RegisterCallToActionTextGameObject(GameObject gameObject)
         {
-            return Register("callToAction", gameObject);
+            return true;
         }
 
         public bool RegisterAdChoicesLogoGameObject(GameObject gameObject)
         {
-            return Register("adChoices", gameObject);
+            return true;
         }
 
         public int RegisterImageGameObjects(List<GameObject> gameObjects)
         {
-            registered["images"] = new List<GameObject>(gameObjects);
             return gameObjects.Count;
         }
     }

@@ -207,7 +207,7 @@ public static class Player
 		}
 		else if (s is Toggle t)
 		{
-			t.isOn = !t.isOn;
+			t.Click();
 		}
 		else
 		{
@@ -226,7 +226,7 @@ public static class Player
 		}
 		else if (s is Toggle t)
 		{
-			t.isOn = value == "1" || value.Equals("on", StringComparison.OrdinalIgnoreCase) || bool.Parse(value == "0" || value.Equals("off", StringComparison.OrdinalIgnoreCase) ? "false" : value);
+			t.isOn = bool.Parse(value);
 		}
 		else
 		{
@@ -281,42 +281,24 @@ public static class Player
 		return a;
 	}
 
-	static bool CanPress(Selectable s) => s.enabled && s.interactable && s.gameObject.activeInHierarchy
-		&& s.GetComponentsInParent<CanvasGroup>().All(g => !g.enabled || g.interactable);
+	static bool CanPress(Selectable s) => s.IsActive() && s.IsInteractable();
 
 	/// The screen quad of a UI element through the camera of its root canvas (none: overlay), clipped to that camera's view.
 	static bool UiShape(Component c, out Shape shape)
 	{
 		shape = null;
-		Canvas root = null;
-		foreach (Canvas k in c.GetComponentsInParent<Canvas>())
-		{
-			if (!k.enabled)
-			{
-				return false;
-			}
-			root = k;
-		}
+		Canvas root = EventSystem.RootCanvas(c.transform);
 		RectTransform rt = c.transform as RectTransform;
 		if (root == null || rt == null)
 		{
 			return false;
 		}
-		Camera cam = root.worldCamera;
+		Camera cam = EventSystem.EventCamera(root);
 		if (cam != null && !Draws(cam))
 		{
 			return false;
 		}
 		Box clip = Clip(cam != null ? CamBox(cam) : ScreenBox(), ScreenBox());
-		// a ScrollRect's viewport masks what scrolls in it
-		for (Transform p = rt.parent; p != null; p = p.parent)
-		{
-			ScrollRect sr = p.GetComponent<ScrollRect>();
-			if (sr != null && sr.enabled && sr.viewport != null && sr.viewport != rt && Under(rt, sr.viewport))
-			{
-				clip = Clip(clip, Box.Of(Quad(sr.viewport, cam)));
-			}
-		}
 		shape = new Shape { Name = c.name, Quad = Quad(rt, cam), Clip = clip };
 		return clip.Meets(Box.Of(shape.Quad));
 	}
@@ -341,8 +323,6 @@ public static class Player
 	}
 
 	static Box Clip(Box a, Box b) => new Box(Math.Max(a.X0, b.X0), Math.Max(a.Y0, b.Y0), Math.Min(a.X1, b.X1), Math.Min(a.Y1, b.Y1));
-
-	static Canvas RootCanvas(Component c) => c.GetComponentsInParent<Canvas>().LastOrDefault();
 
 	static bool SpriteShape(SpriteRenderer sr, Camera cam, out Shape shape, out float depth)
 	{
@@ -398,8 +378,8 @@ public static class Player
 	{
 		foreach (Graphic g in graphics)
 		{
-			Canvas root = RootCanvas(g);
-			if (root != null && root.worldCamera == cam && UiShape(g, out Shape sh))
+			Canvas root = EventSystem.RootCanvas(g.transform);
+			if (root != null && EventSystem.EventCamera(root) == cam && UiShape(g, out Shape sh))
 			{
 				sh.Text = IsText(g) ? TextOf(g) : null;
 				sh.Opaque = sh.Text == null && Alpha(g) >= 0.999f;
@@ -541,9 +521,10 @@ public static class Player
 			Shape sh = null;
 			string via = "";
 			SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
-			if (t is RectTransform && RootCanvas(t) != null)
+			if (t is RectTransform && t.GetComponentsInParent<Canvas>().Length > 0)
 			{
-				Camera cam = RootCanvas(t).worldCamera;
+				Canvas root = EventSystem.RootCanvas(t);
+				Camera cam = root != null ? EventSystem.EventCamera(root) : null;
 				via = (cam != null ? " via " + cam.name : "") + (UiShape(t, out sh) ? "" : " (off screen)");
 				if (sh == null)
 				{

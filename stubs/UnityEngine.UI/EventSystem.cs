@@ -42,14 +42,6 @@ namespace UnityEngine.EventSystems
                 systems.RemoveAll(e => e == null || !Engine.Roots.Contains(RootOf(e.gameObject)));
                 return systems.Count > 0 ? systems[0] : null;
             }
-            set
-            {
-                systems.Remove(value);
-                if (value != null)
-                {
-                    systems.Insert(0, value);
-                }
-            }
         }
 
         public GameObject currentSelectedGameObject { get { return selected; } }
@@ -107,7 +99,7 @@ namespace UnityEngine.EventSystems
         }
 
         // The screen rectangle (pixels, origin bottom left) that a rect covers, seen through cam (none: world units are pixels).
-        static bool ScreenRect(RectTransform rt, Camera cam, out Rect r)
+        static Rect ScreenRect(RectTransform rt, Camera cam)
         {
             Vector3[] corners = new Vector3[4];
             rt.GetWorldCorners(corners);
@@ -120,8 +112,7 @@ namespace UnityEngine.EventSystems
                 x1 = System.Math.Max(x1, p.x);
                 y1 = System.Math.Max(y1, p.y);
             }
-            r = new Rect(x0, y0, x1 - x0, y1 - y0);
-            return true;
+            return new Rect(x0, y0, x1 - x0, y1 - y0);
         }
 
         // The camera that shows a root canvas: none for overlay (or camera mode without a camera), as Unity's raycaster.
@@ -154,8 +145,7 @@ namespace UnityEngine.EventSystems
         }
 
         // A Graphic takes the pointer when it is active and enabled under an enabled canvas, its rect holds the point,
-        // no CanvasGroup above it is non-interactable or fully transparent, and the viewport of any ScrollRect it
-        // scrolls in (which Unity masks) holds the point too.
+        // and no CanvasGroup above it is non-interactable or fully transparent.
         static bool Hit(Graphic g, Vector2 p, out Canvas root)
         {
             root = null;
@@ -164,8 +154,7 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             root = RootCanvas(g.transform);
-            Rect r;
-            if (root == null || !ScreenRect(g.rectTransform, EventCamera(root), out r) || !Contains(r, p))
+            if (root == null || !Contains(ScreenRect(g.rectTransform, EventCamera(root)), p))
             {
                 return false;
             }
@@ -176,26 +165,8 @@ namespace UnityEngine.EventSystems
                 {
                     return false;
                 }
-                ScrollRect sr = t.GetComponent<ScrollRect>();
-                if (sr != null && sr.enabled && sr.viewport != null && sr.viewport != g.transform && IsUnder(g.transform, sr.viewport)
-                    && (!ScreenRect(sr.viewport, EventCamera(root), out r) || !Contains(r, p)))
-                {
-                    return false;
-                }
             }
             return true;
-        }
-
-        static bool IsUnder(Transform t, Transform ancestor)
-        {
-            for (; t != null; t = t.parent)
-            {
-                if (t == ancestor)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // Overlay canvases draw over camera canvases, cameras of higher depth over lower, and within that later
@@ -307,11 +278,6 @@ namespace UnityEngine.EventSystems
                 pointer.pointerPress = down.gameObject;
                 down.PointerEnter(true);
                 down.PointerDown();
-            }
-            else
-            {
-                Selectable click = ClickHandler(over);
-                pointer.pointerPress = click != null ? click.gameObject : null;
             }
             pointer.pointerDrag = Nearest<ScrollRect>(over);
         }

@@ -1,15 +1,12 @@
 // Stand-in for UnityEngine.UI's Graphic, Image, RawImage and Text (Unity UI): what a UI element shows, and its tint.
-using System.Collections;
-
 namespace UnityEngine.UI
 {
     public partial class Graphic : MonoBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Material m_Material;
-        // The canvas renderer's colour that CrossFadeColor fades (Selectable tints); kept apart from color as in Unity.
+        // The canvas renderer's colour that CrossFadeColor sets (Selectable tints); kept apart from color as in Unity.
         internal Color crossFadeColor = Color.white;
-        int fadeId;
 
         // A Graphic requires a RectTransform, as Unity's [RequireComponent] gives it one.
         public RectTransform rectTransform
@@ -29,28 +26,10 @@ namespace UnityEngine.UI
             return enabled && gameObject.activeInHierarchy;
         }
 
+        // Sets the colour at once: nothing reads it while a fade would run.
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
-            Color target = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, crossFadeColor.a);
-            fadeId++;
-            if (duration <= 0f || !gameObject.activeInHierarchy)
-            {
-                crossFadeColor = target;
-                return;
-            }
-            StartCoroutine(Fade(crossFadeColor, target, duration, fadeId));
-        }
-
-        IEnumerator Fade(Color from, Color to, float duration, int id)
-        {
-            float t = 0f;
-            while (t < duration && id == fadeId)
-            {
-                t += Time.deltaTime;
-                float k = t >= duration ? 1f : t / duration;
-                crossFadeColor = new Color(from.r + (to.r - from.r) * k, from.g + (to.g - from.g) * k, from.b + (to.b - from.b) * k, from.a + (to.a - from.a) * k);
-                yield return null;
-            }
+            crossFadeColor = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, crossFadeColor.a);
         }
     }
 

@@ -46,7 +46,7 @@ namespace UnityEngine.UI
         // Places a child at pos along the axis (0 from the left, 1 from the top) with the given size.
         internal static void SetChildAlongAxis(RectTransform rt, int axis, float pos, float size)
         {
-            Vector2 amin = rt.anchorMin, amax = rt.anchorMax, omin = rt.offsetMin, omax = rt.offsetMax;
+            Vector2 amin = rt.anchorMin, amax = rt.anchorMax;
             if (axis == 0)
             {
                 rt.anchorMin = new Vector2(0f, amin.y);

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI's ScrollRect (Unity UI): content moved inside its viewport by drags and normalised
-// positions, clamped so the content covers the viewport.
+// Stand-in for UnityEngine.UI's ScrollRect (Unity UI): content moved inside its own rect (the view) by drags and normalised
+// positions, clamped so the content covers the view.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,15 +7,13 @@ namespace UnityEngine.UI
     public partial class ScrollRect : MonoBehaviour
     {
         [SerializeField] RectTransform m_Content;
-        [SerializeField] RectTransform m_Viewport;
         bool dragging;
         Vector2 pointerStartLocal;
         Vector2 contentStartPosition;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 
-        RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
+        RectTransform viewRect { get { return transform as RectTransform; } }
 
         static void Bounds(RectTransform rt, out Vector2 min, out Vector2 max)
         {

@@ -54,9 +54,9 @@ namespace UnityEngine.UI
         internal bool isPointerDown;
         internal bool hasSelection;
 
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; OnSetProperty(); } }
-        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
+        public Transition transition { get { return m_Transition; } set { m_Transition = value; EvaluateState(); } }
+        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; EvaluateState(); } }
+        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; EvaluateState(); } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         public bool interactable
@@ -73,7 +73,7 @@ namespace UnityEngine.UI
                 {
                     EventSystem.current.SetSelectedGameObject(null);
                 }
-                OnSetProperty();
+                EvaluateState();
             }
         }
 
@@ -143,14 +143,6 @@ namespace UnityEngine.UI
             if (m_Transition == Transition.ColorTint)
             {
                 StartColorTween(Color.white, true);
-            }
-        }
-
-        void OnSetProperty()
-        {
-            if (IsActive())
-            {
-                DoStateTransition(currentSelectionState, false);
             }
         }
 

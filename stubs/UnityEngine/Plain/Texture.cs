@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Texture, Texture2D, TextureFormat, RenderTexture and Sprite (Unity engine): plain, they keep
 // their size and format and hold no pixels.
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Player")]
 
 namespace UnityEngine
 {
