@@ -16,13 +16,6 @@ public class CityTests
 		Harness.ToMainMenu(Harness.DataDir);
 	}
 
-	static Vector2 Where(string name)
-	{
-		string[] w = Harness.Run("find " + name).Split(' ');
-		string[] p = w[System.Array.IndexOf(w, "center") + 1].Split(',');
-		return new Vector2(float.Parse(p[0]), float.Parse(p[1]));
-	}
-
 	[Fact]
 	public void BuildingsGoUpWithProgressAndTheirIconsMoveTheCamera()
 	{
@@ -35,21 +28,6 @@ public class CityTests
 		Harness.Run("click Prefab_BuildingInfo(Clone)", "wait 1.5");
 		Assert.Contains("[Old Town]", Harness.Run("screen"));
 		Assert.Equal(16, World.Camera_Map.orthographicSize);
-
-		// The last stage of the building is cleared; the stage starts the show as Manager_Stage does.
-		Document.Instance.ClearStage(new PlayData_Stage { DataStage = first.DataLevel.List_Stage[4], UseHintCount = 1 });
-		World.Show_CompleteBuilding(City.Find_CompleteBuilding(0, 4));
-		Assert.DoesNotContain("Button_CloseBuilding", Harness.Run("wait 5", "screen"));
-		Assert.Contains("Button_CloseBuilding", Harness.Run("wait 1.5", "screen"));
-		Assert.True(first.Obj_Fence == null);
-		Assert.NotNull(first.Icon_New);
-
-		Harness.Run("click Prefab_NewBuilding(Clone)", "wait 1.5");
-		Assert.Equal(first.transform.position.x + 5, World.Camera_Target.transform.position.x, 1);
-		Assert.Equal(8, World.Camera_Map.orthographicSize);
-		Assert.DoesNotContain("Prefab_NewBuilding(Clone)", Harness.Run("screen"));
-		Harness.Run("click Button_CloseBuilding");
-		Assert.True(World.Camera_Map.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -60,7 +38,7 @@ public class CityTests
 		Assert.Equal(reward, City.Current_RewardBuilding);
 		Assert.False(reward.gameObject.activeSelf);
 
-		Vector2 button = Where("Collider_Reward");
+		Vector2 button = Harness.Where("Collider_Reward");
 		Harness.Run($"tap {button.x} {button.y}", "wait 0.5");
 		Assert.Contains("Watch the reward video", Harness.Run("inspect Text_Desc"));
 		Harness.Run("click Button_Yes", "wait 0.5", "click Button_Yes", "wait 0.5");
@@ -97,7 +75,7 @@ public class CityTests
 		Assert.Equal(zoom, World.Camera_Map.orthographicSize, 3);
 
 		Vector3 pose = World.Camera_Map.transform.position;
-		Vector2 banner = Where("Billboard_Banner");
+		Vector2 banner = Harness.Where("Billboard_Banner");
 		Harness.Run($"tap {banner.x} {banner.y}", "wait 1");
 		Assert.Contains("Button_Banner_Install", Harness.Run("screen"));
 		Assert.Equal(World.Banner_Camera.transform.position, World.Camera_Map.transform.position);

@@ -26,11 +26,6 @@ public class MenuTests
         return dir;
     }
 
-    static float Y(string name)
-    {
-        return float.Parse(Regex.Match(Harness.Run("find " + name), "center \\d+,(\\d+)").Groups[1].Value);
-    }
-
     static Sprite LockOf(int nStage)
     {
         return GameObject.Find("Button_Stage_" + nStage).GetComponent<ControlMenuItem_ButtonStage>().Image_Lock.sprite;
@@ -160,8 +155,8 @@ public class MenuTests
         {
             Assert.Equal(i <= 4 ? 1 : 0, Count(stage, "Button_Stage_" + i));
         }
-        Assert.True(Y("Button_Stage_1") > Y("Text_AppName"));
-        Assert.True(Y("Text_AppName") > Y("Button_Stage_6"));
+        Assert.True(Harness.Where("Button_Stage_1").y > Harness.Where("Text_AppName").y);
+        Assert.True(Harness.Where("Text_AppName").y > Harness.Where("Button_Stage_6").y);
     }
 
     [Fact]

@@ -22,8 +22,14 @@ public class SoundAdsTests
         TextWriter before = Engine.Out;
         StringWriter sw = new StringWriter();
         Engine.Out = sw;
-        action();
-        Engine.Out = before;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Engine.Out = before;
+        }
         return sw.ToString();
     }
 
@@ -104,6 +110,10 @@ public class SoundAdsTests
     [Fact]
     public void StoreLinksRatePromptVersionCheckAndSisterApp()
     {
+        // Without a version host there is no version to compare.
+        Harness.ToMainMenu(null, Settings("PLAYER_APP_VERSION", "1.2.3"));
+        Assert.DoesNotContain("Button_NewVersion", Harness.Run("screen"));
+
         Harness.ToMainMenu(null, Settings("PLAYER_WWW_DIR", VersionHost("99")));
         Assert.DoesNotContain("Button_NewVersion", Harness.Run("screen"));
         // The banner opens from a tap on the city.
@@ -201,16 +211,5 @@ public class SoundAdsTests
         Harness.ToMainMenu(Harness.DataDir, Settings("PLAYER_CONSENT_STATUS", "ERROR"));
         Assert.Equal(ConsentStatus.PERSONALIZED, Document.Instance.UserData.ConsentStatus);
         Assert.Throws<ArgumentException>(() => AdmobConsent.Instance.Recv_ConsentStatus("personalized,true"));
-    }
-
-    [Fact]
-    public void VersionButtonOnlyForANewerVersion()
-    {
-        Harness.ToMainMenu(null, Settings("PLAYER_WWW_DIR", VersionHost("100\n")));
-        Assert.DoesNotContain("Button_NewVersion", Harness.Run("screen"));
-        Harness.ToMainMenu(null, Settings("PLAYER_WWW_DIR", VersionHost("124"), "PLAYER_APP_VERSION", "1.2.3"));
-        Assert.Contains("Button_NewVersion", Harness.Run("screen"));
-        Harness.ToMainMenu(null, Settings("PLAYER_APP_VERSION", "1.2.3"));
-        Assert.DoesNotContain("Button_NewVersion", Harness.Run("screen"));
     }
 }

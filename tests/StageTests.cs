@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class StageTests
@@ -13,19 +14,13 @@ public class StageTests
         Harness.Run("click Item_City(Clone)", "wait 1", "click Item_Level(Clone)", "wait 1", "click Button_Stage_1", "wait 1.5");
     }
 
-    internal static float[] At(string name)
-    {
-        Match m = Regex.Match(Harness.Run("find " + name), @"(?:center|point) (-?\d+),(-?\d+)");
-        return new[] { float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) };
-    }
-
     // Screen point of the centre of block at its solved place moved by dx, dy cells.
-    internal static float[] Place(Unit_Block block, float dx, float dy)
+    internal static Vector2 Place(Unit_Block block, float dx, float dy)
     {
-        float[] cell0 = At("board[0,0]");
-        float cell = At("board[1,0]")[0] - cell0[0];
+        Vector2 cell0 = Harness.Where("board[0,0]");
+        float cell = Harness.Where("board[1,0]")[0] - cell0[0];
         Point solve = Manager_Stage.Instance.Position_Solve;
-        return new[] { cell0[0] + (block.StartPosition.X + dx - solve.X + block.Center.x) * cell, cell0[1] + (block.StartPosition.Y + dy - solve.Y + block.Center.y) * cell };
+        return new Vector2(cell0[0] + (block.StartPosition.X + dx - solve.X + block.Center.x) * cell, cell0[1] + (block.StartPosition.Y + dy - solve.Y + block.Center.y) * cell);
     }
 
     // Drags piece n (1-based) so that it lands dx, dy cells off its solved place; a piece still in the
@@ -33,7 +28,7 @@ public class StageTests
     static void Drag(int n, int dx, int dy)
     {
         Unit_Block block = Manager_Stage.Instance.List_Blocks[n - 1];
-        float[] from = At(block.name), to = Place(block, dx, dy - (block.Current_State.CurrentState == BlockState_Dock.Instance ? 2 : 0));
+        Vector2 from = Harness.Where(block.name), to = Place(block, dx, dy - (block.Current_State.CurrentState == BlockState_Dock.Instance ? 2 : 0));
         Harness.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from[0], from[1], to[0], to[1]), "wait 1");
     }
 
@@ -93,11 +88,19 @@ public class StageTests
             Harness.Run("wait 3");
         }
         Assert.Contains("Button_CloseBuilding", Harness.Run("wait 5", "screen"));
-        Control_GroupBuilding building = Control_3DWorld.Instance.List_CityObjects[0].List_GroupBuildings[0];
+        Control_3DWorld world = Control_3DWorld.Instance;
+        Control_GroupBuilding building = world.List_CityObjects[0].List_GroupBuildings[0];
         Assert.True(building.Obj_Fence == null);
         Assert.NotNull(building.Icon_New);
 
+        // The new building's icon moves the camera to it and goes.
+        Harness.Run("click Prefab_NewBuilding(Clone)", "wait 1.5");
+        Assert.Equal(building.transform.position.x + 5, world.Camera_Target.transform.position.x, 1);
+        Assert.Equal(8, world.Camera_Map.orthographicSize);
+        Assert.DoesNotContain("Prefab_NewBuilding(Clone)", Harness.Run("screen"));
+
         Harness.Run("click Button_CloseBuilding", "wait 2");
+        Assert.True(world.Camera_Map.gameObject.activeSelf);
         Assert.Equal(5, Document.Instance.StageIndex);
         Assert.Contains("board[0,0]", Harness.Run("screen"));
     }
@@ -123,7 +126,7 @@ public class HintTests
 
         Assert.Contains("Text_HintCount at 653,1213: \"2\"", Harness.Run("click Button_Hint", "wait 1.5", "screen"));
         Assert.Equal(2, Manager_File.ReadEncryptJson<DataSave_User>("userdata.dat").HintCount);
-        float[] place = StageTests.Place(block, 0, 0), copy = StageTests.At("Block_01_Clone");
+        Vector2 place = StageTests.Place(block, 0, 0), copy = Harness.Where("Block_01_Clone");
         Assert.InRange(copy[0] - place[0], -1, 1);
         Assert.InRange(copy[1] - place[1], -1, 1);
 

@@ -4,8 +4,12 @@ using Xunit;
 
 public class ToolsTests
 {
-    // "rect X,Y WxH center CX,CY" of a find: the size and centre on screen.
-    static string Where(string name) => Regex.Match(Harness.Run("find " + name), @"\d+x\d+ center -?\d+,-?\d+").Value;
+    // "WxH center CX,CY" of a find's rect: the size and centre on screen (empty when not drawn as a rect).
+    static string Where(string name)
+    {
+        Match m = Harness.Find(name);
+        return m.Groups[1].Success ? m.Value : "";
+    }
 
     [Fact]
     public void GeneratorPartitionsTheBoardIntoPiecesOfTheirSizes()
