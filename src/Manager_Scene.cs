@@ -285,7 +285,6 @@ public partial class Manager_Scene
 	static Camera Make_Camera(string name, Transform parent, float fSize, float fDepth)
 	{
 		Camera camera = Child(name, parent).AddComponent<Camera>();
-		camera.orthographic = true;
 		camera.orthographicSize = fSize;
 		camera.depth = fDepth;
 		return camera;

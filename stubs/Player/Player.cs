@@ -594,7 +594,7 @@ public static class Player
 				const BindingFlags own = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 				if (k.Assembly == game)
 				{
-					foreach (FieldInfo f in k.GetFields(own).Where(Serialised))
+					foreach (FieldInfo f in Serial.Fields(k).Where(f => f.DeclaringType == k))
 					{
 						members.Add((f.Name, () => f.GetValue(c)));
 					}
@@ -631,23 +631,6 @@ public static class Player
 		return sb.ToString().TrimEnd('\n');
 	}
 
-	static bool Serialised(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
-		&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerialisableType(f.FieldType);
-
-	static bool SerialisableType(Type t)
-	{
-		if (t.IsArray)
-		{
-			return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && SerialisableType(t.GetElementType());
-		}
-		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-		{
-			return SerialisableType(t.GetGenericArguments()[0]);
-		}
-		return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t)
-			|| (t.IsValueType && t.Namespace == "UnityEngine") || (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t));
-	}
-
 	static string Show(object v, int depth)
 	{
 		switch (v)
@@ -675,7 +658,7 @@ public static class Player
 			{
 				return "{...}";
 			}
-			return "{" + string.Join(", ", t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Serialised).Select(f => f.Name + " = " + Show(f.GetValue(v), depth + 1))) + "}";
+			return "{" + string.Join(", ", Serial.Fields(t).Select(f => f.Name + " = " + Show(f.GetValue(v), depth + 1))) + "}";
 		}
 		return Convert.ToString(v, Inv);
 	}

@@ -15,8 +15,6 @@ namespace UnityEngine
         static readonly List<Camera> all = new List<Camera>();
         internal float nearClipPlane = 0.3f;
 
-        // Kept for the start code; every camera here projects orthographically.
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         // The viewport rect: fractions of the screen (or target texture), origin bottom left.
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
