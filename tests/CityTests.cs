@@ -17,7 +17,7 @@ public class CityTests
 	}
 
 	[Fact]
-	public void BuildingsGoUpWithProgressAndTheirIconsMoveTheCamera()
+	public void ANewGameShowsTheFirstBuildingFencedAndItsInfoIconZoomsToIt()
 	{
 		Harness.ToMainMenu();
 		Control_GroupBuilding first = City.List_GroupBuildings[0];
