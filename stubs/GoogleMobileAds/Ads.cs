@@ -59,6 +59,19 @@ namespace GoogleMobileAds.Api
             Engine.NextFrame(() => answer(Environment.GetEnvironmentVariable("PLAYER_ADS_NOFILL") != "1"));
         }
 
+        // Raises the ad's loaded event, or its failed event with no fill.
+        internal static void Answer(object ad, bool filled, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
+        {
+            if (filled)
+            {
+                loaded?.Invoke(ad, EventArgs.Empty);
+            }
+            else
+            {
+                failed?.Invoke(ad, NoFill());
+            }
+        }
+
         internal static AdFailedToLoadEventArgs NoFill()
         {
             return new AdFailedToLoadEventArgs { Message = "No fill" };
@@ -86,14 +99,7 @@ namespace GoogleMobileAds.Api
             AdNetwork.Load(filled =>
             {
                 loaded = filled;
-                if (filled)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, AdNetwork.NoFill());
-                }
+                AdNetwork.Answer(this, filled, OnAdLoaded, OnAdFailedToLoad);
             });
         }
 
@@ -134,14 +140,7 @@ namespace GoogleMobileAds.Api
                     return;
                 }
                 loaded = filled;
-                if (filled)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, AdNetwork.NoFill());
-                }
+                AdNetwork.Answer(this, filled, OnAdLoaded, OnAdFailedToLoad);
             });
         }
 
@@ -224,14 +223,7 @@ namespace GoogleMobileAds.Api
                 }
                 loading = false;
                 loaded = filled;
-                if (filled)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, AdNetwork.NoFill());
-                }
+                AdNetwork.Answer(this, filled, OnAdLoaded, OnAdFailedToLoad);
             });
         }
 
