@@ -142,16 +142,32 @@ namespace DG.Tweening
 
         public static Tweener DOColor(this Material target, Color endValue, string property, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Color from = target.GetColor(property);
-                return e => target.SetColor(property, Lerp(from, endValue, e));
-            });
+            return ToColor(target, () => target.GetColor(property), c => target.SetColor(property, c), endValue, duration);
         }
 
         public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
+        }
+
+        // A colour from its value at the start to endValue.
+        internal static Tweener ToColor(object target, Func<Color> get, Action<Color> set, Color endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                Color from = get();
+                return e => set(Lerp(from, endValue, e));
+            });
+        }
+
+        // The alpha alone, from its value at the start to endValue.
+        internal static Tweener ToAlpha(object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = get().a;
+                return e => set(WithAlpha(get(), from + (endValue - from) * e));
+            });
         }
 
         internal static Color Lerp(Color a, Color b, float t)
@@ -169,20 +185,12 @@ namespace DG.Tweening
     {
         public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Color from = target.color;
-                return e => target.color = ShortcutExtensions.Lerp(from, endValue, e);
-            });
+            return ShortcutExtensions.ToColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.color.a;
-                return e => target.color = ShortcutExtensions.WithAlpha(target.color, from + (endValue - from) * e);
-            });
+            return ShortcutExtensions.ToAlpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         // Adds only its own change each update, so it blends with other colour tweens on the same renderer; the change
@@ -209,20 +217,12 @@ namespace DG.Tweening
     {
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Color from = target.color;
-                return e => target.color = ShortcutExtensions.Lerp(from, endValue, e);
-            });
+            return ShortcutExtensions.ToColor(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.color.a;
-                return e => target.color = ShortcutExtensions.WithAlpha(target.color, from + (endValue - from) * e);
-            });
+            return ShortcutExtensions.ToAlpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
