@@ -13,62 +13,27 @@ namespace DG.Tweening
     {
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return e => target.localPosition = from + (endValue - from) * e;
-            });
+            return ToVector(target, () => target.localPosition, p => target.localPosition = p, endValue, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.x;
-                return e =>
-                {
-                    Vector3 p = target.localPosition;
-                    p.x = from + (endValue - from) * e;
-                    target.localPosition = p;
-                };
-            });
+            return ToAxis(target, () => target.localPosition, p => target.localPosition = p, 0, endValue, duration);
         }
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.z;
-                return e =>
-                {
-                    Vector3 p = target.localPosition;
-                    p.z = from + (endValue - from) * e;
-                    target.localPosition = p;
-                };
-            });
+            return ToAxis(target, () => target.localPosition, p => target.localPosition = p, 2, endValue, duration);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector3 from = target.position;
-                return e => target.position = from + (endValue - from) * e;
-            });
+            return ToVector(target, () => target.position, p => target.position = p, endValue, duration);
         }
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.position.x;
-                return e =>
-                {
-                    Vector3 p = target.position;
-                    p.x = from + (endValue - from) * e;
-                    target.position = p;
-                };
-            });
+            return ToAxis(target, () => target.position, p => target.position = p, 0, endValue, duration);
         }
 
         // RotateMode.Fast: each Euler axis turns the short way (at most 180 degrees).
@@ -148,6 +113,39 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
+        }
+
+        // A position from its value at the start to endValue.
+        internal static Tweener ToVector(object target, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                Vector3 from = get();
+                return e => set(from + (endValue - from) * e);
+            });
+        }
+
+        // One axis of a position (0 x, 2 z) from its value at the start to endValue; the other axes are left as they are.
+        internal static Tweener ToAxis(object target, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = axis == 0 ? get().x : get().z;
+                return e =>
+                {
+                    Vector3 p = get();
+                    float v = from + (endValue - from) * e;
+                    if (axis == 0)
+                    {
+                        p.x = v;
+                    }
+                    else
+                    {
+                        p.z = v;
+                    }
+                    set(p);
+                };
+            });
         }
 
         // A colour from its value at the start to endValue.
