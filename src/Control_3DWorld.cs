@@ -181,7 +181,7 @@ public class Control_3DWorld : MonoBehaviour
         Vector3 targetPosition = target.position + moveOffset;
         targetPosition.y = 0;
 
-        Vector3 gap = targetPosition - Camera_Map.transform.position;
+        Vector3 gap = targetPosition - Camera_Target.transform.position;
 
         float moveTime = 1f;
         moveTime = gap.magnitude / 40f;
@@ -1486,9 +1486,7 @@ public class Control_3DWorld : MonoBehaviour
         DoKill_CameraTween();
 
         IsRotating = true;
-        // ProgressTime starts at 1, so the loop is skipped and the final values below are applied
-        // at once.
-        ProgressTime = 1f;
+        ProgressTime = 0f;
 
         Camera_Map.depth = 30;
         Camera_Animation.depth = 31;
@@ -1641,10 +1639,8 @@ public class Control_3DWorld : MonoBehaviour
 
         DataCameraRotation.fromUIsizeDelta = RectTransform_WorldUI.sizeDelta;
         DataCameraRotation.toUIsizeDelta = new Vector2(RectTransform_WorldUI.sizeDelta.y, RectTransform_WorldUI.sizeDelta.x);
-        DataCameraRotation.toUIz = RectTransform_WorldUI.localRotation.eulerAngles.z;
+        DataCameraRotation.fromUIz = RectTransform_WorldUI.localRotation.eulerAngles.z;
 
-        // This overwrites the value read just above, so the UI ends at -90 no matter where it
-        // started.
         DataCameraRotation.toUIz = -90f;
         cameraRotationCoroutine = StartCoroutine(CameraTo());
 
@@ -1675,7 +1671,7 @@ public class Control_3DWorld : MonoBehaviour
         
         DataCameraRotation.fromUIsizeDelta = RectTransform_WorldUI.sizeDelta;
         DataCameraRotation.toUIsizeDelta = new Vector2(RectTransform_WorldUI.sizeDelta.y, RectTransform_WorldUI.sizeDelta.x);
-        DataCameraRotation.toUIz = RectTransform_WorldUI.localRotation.eulerAngles.z;
+        DataCameraRotation.fromUIz = RectTransform_WorldUI.localRotation.eulerAngles.z;
 
         DataCameraRotation.toOrth = orthoSize;
         DataCameraRotation.toUIz = 90f;
@@ -1708,7 +1704,7 @@ public class Control_3DWorld : MonoBehaviour
 
         DataCameraRotation.fromUIsizeDelta = RectTransform_WorldUI.sizeDelta;
         DataCameraRotation.toUIsizeDelta = new Vector2(RectTransform_WorldUI.sizeDelta.y, RectTransform_WorldUI.sizeDelta.x);
-        DataCameraRotation.toUIz = RectTransform_WorldUI.localRotation.eulerAngles.z;
+        DataCameraRotation.fromUIz = RectTransform_WorldUI.localRotation.eulerAngles.z;
 
         DataCameraRotation.toUIz = 0f;
         cameraRotationCoroutine = StartCoroutine(CameraTo());

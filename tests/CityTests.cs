@@ -25,7 +25,12 @@ public class CityTests
 		Assert.NotNull(first.Obj_Fence);
 		Assert.Contains("Prefab_BuildingInfo(Clone)", Harness.Run("screen"));
 
-		Harness.Run("click Prefab_BuildingInfo(Clone)", "wait 1.5");
+		// The view's move time follows the distance its target moves, so a near building is reached at once.
+		Vector3 goal = first.transform.position + first.Icon_Info.movePosOffset;
+		goal.y = 0;
+		Harness.Run("click Prefab_BuildingInfo(Clone)", "wait 0.2");
+		Assert.True((goal - World.Camera_Target.transform.position).magnitude < 0.01f);
+		Harness.Run("wait 1.3");
 		Assert.Contains("[Old Town]", Harness.Run("screen"));
 		Assert.Equal(16, World.Camera_Map.orthographicSize);
 	}
@@ -66,10 +71,15 @@ public class CityTests
 		float zoom = World.Camera_Map.orthographicSize;
 		Assert.InRange(zoom, 29, 30);
 
-		Harness.Run("click Button_ZoomIn", "wait 0.5");
+		// The turn lerps the size over a quarter second; the UI turns on from where it stands.
+		Harness.Run("click Button_ZoomIn", "wait 0.1");
+		float turning = World.Camera_Map.orthographicSize;
+		Harness.Run("wait 0.4");
+		Assert.True(zoom < turning && turning < World.Camera_Map.orthographicSize);
 		Assert.Equal(new Rect(0, 0, 1, 1), World.Camera_Map.rect);
 		Harness.Run("orientation LandscapeRight", "wait 1");
 		Assert.Equal(DeviceOrientation.LandscapeRight, World.Orientation);
+		Assert.Equal(270, World.DataCameraRotation.fromUIz, 1);
 		Harness.Run("click Button_ZoomOut", "wait 0.5");
 		Assert.Equal(new Rect(0, 0.75f, 1, 0.25f), World.Camera_Map.rect);
 		Assert.Equal(zoom, World.Camera_Map.orthographicSize, 3);
