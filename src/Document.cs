@@ -894,6 +894,8 @@ public class Control_GroupBuilding : Control_Building
     public Data_Stage Stage;
     public void SetState(eBuilding_State state)
     {
+        PrevState = State;
+        State = state;
         switch (state)
         {
             case eBuilding_State.None:
@@ -920,8 +922,6 @@ public class Control_GroupBuilding : Control_Building
                 gameObject.SetActive(true);
                 break;
         }
-        PrevState = State;
-        State = state;
     }
 
     void MakeFence()

@@ -92,6 +92,8 @@ public class StageTests
         Control_GroupBuilding building = world.List_CityObjects[0].List_GroupBuildings[0];
         Assert.True(building.Obj_Fence == null);
         Assert.NotNull(building.Icon_New);
+        Assert.Equal(eBuilding_State.Built, building.State);
+        Assert.Equal(eBuilding_State.BuildComplete, building.PrevState);
 
         // The new building's icon moves the camera to it and goes.
         Harness.Run("click Prefab_NewBuilding(Clone)", "wait 1.5");
