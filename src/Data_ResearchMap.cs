@@ -326,7 +326,7 @@ public class Solve_Map
                         case 4: sb.Append("♡"); break;
                         case 5: sb.Append("▲"); break;
                         case 6: sb.Append("◎"); break;
-                        case 7: sb.Append("■"); break;
+                        case 7: sb.Append("●"); break;
                         case 8: sb.Append("♤"); break;
                         default: sb.Append("쀍"); break;
                     }

@@ -27,6 +27,10 @@ public class ToolsTests
         var pieces = map.Skip(1).Where(b => b != 255).GroupBy(b => b).ToList();
         Assert.Equal(new byte[] { 1, 2, 3, 4 }, pieces.Select(g => g.Key).OrderBy(b => b));
         Assert.All(pieces, g => Assert.InRange(g.Count(), 2, 16));
+
+        // Each of eight pieces prints with a symbol of its own.
+        output = Harness.Run("set Slider_Slice 8", "click Button_Solve");
+        Assert.Equal(8, output.Substring(0, output.IndexOf("MapByte")).Where(c => c > '~' && c != '□' && c != '▦').Distinct().Count());
     }
 
     [Fact]
