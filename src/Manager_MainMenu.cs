@@ -259,8 +259,7 @@ public class Manager_MainMenu : MonoBehaviour
 
 		Manager_Popup.CreatePopup_OK(name, $"Update new version.\nDownload Now", "Download", () =>
 		{
-			// The update prompt opens the store link from GetUrl_Jigsaw with campaign "update".
-			Application.OpenURL(Manager_Game.Instance.GetUrl_Jigsaw("update"));
+			Application.OpenURL(Manager_Game.Instance.GetUrl_PuzzleCity("update"));
 		}, null);
 	}
 

@@ -67,7 +67,7 @@ public partial class Manager_Scene
 
 	/// <summary>
 	/// One AudioSource per eSound_BGM / eSound_Effect index, named after the enum member. BGMs go up
-	/// to index 2: the city plays 1 by day and 2 by night.
+	/// to index 2: the city plays 1 by day and 2 by night. BGMs loop.
 	/// </summary>
 	static void Build_Sound(Transform parent)
 	{
@@ -76,7 +76,9 @@ public partial class Manager_Scene
 
 		for (int i = 0; i < 3; i++)
 		{
-			sound.BGMs.Add(Make_Audio("BGM_" + Name_Enum(typeof(eSound_BGM), i), obj.transform, 300));
+			AudioSource bgm = Make_Audio("BGM_" + Name_Enum(typeof(eSound_BGM), i), obj.transform, 300);
+			bgm.loop = true;
+			sound.BGMs.Add(bgm);
 		}
 
 		int nEffect = Count_Enum(typeof(eSound_Effect));

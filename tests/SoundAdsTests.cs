@@ -65,6 +65,7 @@ public class SoundAdsTests
         Harness.Run("wait 1");
         Assert.False(music.isPlaying);
         Assert.Equal(0.5f, next.volume, 1);
+        Assert.Contains("isPlaying = True", Harness.Run("wait 301", "inspect " + next.name));
 
         Assert.Contains("isPlaying = True", Harness.Run("set Slider_Effect 50", "inspect Effect_Click"));
         Assert.Equal(0.5f, sound.Effects[(int)eSound_Effect.Click].volume);
@@ -141,7 +142,7 @@ public class SoundAdsTests
 
         Assert.Contains("OpenURL: market://search", Harness.Run("click Button_MoreGames"));
         Assert.Contains("Button_NewVersion", Harness.Run("screen"));
-        Assert.Contains("utm_campaign%3Dupdate", Harness.Run("click Button_NewVersion", "wait 1", "click Button_Yes"));
+        Assert.Contains("OpenURL: " + Manager_Game.Instance.GetUrl_PuzzleCity("update"), Harness.Run("click Button_NewVersion", "wait 1", "click Button_Yes"));
 
         Control_3DWorld.Instance.OnClick_Banner();
         Assert.Contains("\"Play\"", Harness.Run("wait 2", "screen"));

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's AudioSource and AudioClip (Unity engine): plain, a source keeps its clip, volume, mute and play
-// state, sounds nothing, and counts as playing until its clip's length has passed in game time.
+// state, sounds nothing, and counts as playing until its clip's length has passed in game time, or until stopped when it loops.
 namespace UnityEngine
 {
     public partial class AudioClip : Object
@@ -26,6 +26,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public float volume = 1f;
+        public bool loop;
 
         bool playing;
         bool paused;
@@ -34,7 +35,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return playing && !paused && clip != null && Time.fixedTime - startTime < clip.length; }
+            get { return playing && !paused && clip != null && (loop || Time.fixedTime - startTime < clip.length); }
         }
 
         public void Play()
