@@ -104,6 +104,8 @@ public class Admob : MonoBehaviour
 
     bool IsInterstitialClose = false;
     object interstitalSender;
+    bool IsRewardVideo_Loaded = false;
+    bool IsRewardVideo_Fail = false;
 
     #region Initializer Private Default Define
     private AdRequest CreateAdRequest()
@@ -138,7 +140,7 @@ public class Admob : MonoBehaviour
     private void Update()
     {
         // Ad SDK callbacks can arrive off the main thread, so they only raise flags and the
-        // Unity-side work (sound, reward callback, reload) runs here on the main thread.
+        // Unity-side work (sound, reward callback, reload, retry) runs here on the main thread.
         if (IsRewardVideo_Rewarded == true)
         {
             Get_RewardVideo_Rewarded();
@@ -146,7 +148,36 @@ public class Admob : MonoBehaviour
         
         if(IsRewardVideo_Close == true)
         {
+            // A video closed before its reward resumes the music too.
+            Manager_Sound.Instance.PauseBGM(false);
             Load_RewardAD();
+        }
+
+        if (IsRewardVideo_Loaded == true)
+        {
+            IsRewardVideo_Loaded = false;
+            // The 3D world may not exist yet; when it does, it is told to refresh its reward
+            // building for the newly ready video.
+            if (Control_3DWorld.Instance != null)
+            {
+                Control_3DWorld.Instance.Refresh_RewardBuilding();
+            }
+        }
+
+        if (IsRewardVideo_Fail == true)
+        {
+            IsRewardVideo_Fail = false;
+            Invoke("Load_RewardAD", 30.0f);
+        }
+
+        if (IsInterstitialClose == true)
+        {
+            IsInterstitialClose = false;
+            Manager_Sound.Instance.PauseBGM(false);
+
+            // Each close replaces the ad object with a fresh one and loads it, so the next
+            // interstitial is ready for Check_Interstital.
+            Create_Interstitial();
         }
     }
 
@@ -225,13 +256,7 @@ public class Admob : MonoBehaviour
         DebugLog("RewardVideo : Loaded!");
         nRewardFailCount = 0;
         State_Reward = eState_Admob_Reward.Ready;
-        
-        // The 3D world may not exist yet; when it does, it is told to refresh its reward building
-        // for the newly ready video.
-        if( Control_3DWorld.Instance != null)
-        {
-            Control_3DWorld.Instance.Refresh_RewardBuilding();
-        }
+        IsRewardVideo_Loaded = true;
     }
     private void Handle_Reward_Fail(object sender, AdFailedToLoadEventArgs args)
     {
@@ -244,7 +269,7 @@ public class Admob : MonoBehaviour
         {
             State_Reward = eState_Admob_Reward.NotReady;
             DebugLog("재시도 : " + nRewardFailCount);
-            Invoke("Load_RewardAD", 30.0f);
+            IsRewardVideo_Fail = true;
         }
         else
         {
@@ -357,8 +382,8 @@ public class Admob : MonoBehaviour
 
             State_Reward = eState_Admob_Reward.Show;
 
-            // Background music is paused while the video plays and resumed in
-            // Get_RewardVideo_Rewarded, which only runs when a reward is granted.
+            // Background music is paused while the video plays and resumed when it pays or
+            // closes.
             Manager_Sound.Instance.PauseBGM(true);
             adRewardVideo.Show();
             
@@ -379,6 +404,8 @@ public class Admob : MonoBehaviour
 
         if (adInterstitial.IsLoaded()  == false )
         {
+            // Not ready, e.g. after a failed load: nothing shows and a new load is requested.
+            Create_Interstitial();
             return false;
         }
 
@@ -441,13 +468,6 @@ public class Admob : MonoBehaviour
         
         IsInterstitialClose = true;
         interstitalSender = sender;
-
-        Manager_Sound.Instance.PauseBGM(false);
-
-
-        // Each close replaces the ad object with a fresh one and loads it, so the next
-        // interstitial is ready for Check_Interstital.
-        Create_Interstitial();
     }
 
 

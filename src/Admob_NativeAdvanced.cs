@@ -165,7 +165,7 @@ public class Admob_NativeAdvanced : MonoBehaviour
     public void HandleNativeAppInstallAdLoaded(object sender, NativeAppInstallAdEventArgs args)
     {
 
-        Debug.Log("HandleNativeAppInstallAdLoaded : " + InstalledAD);
+        Debug.Log("HandleNativeAppInstallAdLoaded : " + args.nativeAd);
 
         InstalledAD = args.nativeAd;
 
@@ -179,6 +179,7 @@ public class Admob_NativeAdvanced : MonoBehaviour
         if (collider == null)
         {
             Debug.LogError(target.name + " not have collider");
+            return target;
         }
 
         // 콜라이더 사이즈 사용

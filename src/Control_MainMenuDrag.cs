@@ -141,9 +141,9 @@ public class Control_MainMenuDrag : MonoBehaviour
 
             // Any drag still active on the page being left is released so it does not keep the
             // scroll locked.
-            if (List_Menus[prevMenuIndex].MyScrollRect != null)
+            if (List_Menus[MenuIndex].MyScrollRect != null)
             {
-                List_Menus[prevMenuIndex].MyScrollRect.CancleDrag(false);
+                List_Menus[MenuIndex].MyScrollRect.CancleDrag(false);
             }
 
             // The old index is saved before MenuIndex changes, so the manager can still read the

@@ -23,8 +23,7 @@ public class DeviceChange : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The events are static. Handlers added here stay after this object is destroyed, and each
-        // Start adds another set.
+        // The events are static, so OnDestroy clears the handlers added here.
         OnResolutionChange += (obj) =>
         {
             Debug.Log(obj);
@@ -38,6 +37,12 @@ public class DeviceChange : MonoBehaviour
         OnOrientationChange += Control_3DWorld.Instance.OnScreenRotationEvent;
 
         StartCoroutine(CheckForChange());
+    }
+
+    void OnDestroy()
+    {
+        OnResolutionChange = null;
+        OnOrientationChange = null;
     }
 
     IEnumerator CheckForChange()

@@ -6,7 +6,11 @@ public class Fsm_Game : MonoBehaviour
 
     private void Start()
     {
-        Current_State = new StateMachine<Fsm_Game>();
+        // Change_State may have made the machine already.
+        if (Current_State == null)
+        {
+            Current_State = new StateMachine<Fsm_Game>();
+        }
     }
 
     /// <summary>

@@ -78,9 +78,11 @@ public class Manager_Game : MonoBehaviour
 		yield return 0;
 
 		// SetResolution applies later, so wait until the width really drops before the safe area
-		// and title state depend on it.
-		while (Screen.width > 720)
+		// and title state depend on it; after three seconds (a platform that ignores it) go on.
+		float timeOut = 3.0f;
+		while (Screen.width > 720 && timeOut > 0.0f)
 		{
+			timeOut -= 0.1f;
 			yield return new WaitForSeconds(0.1f);
 		}
 
@@ -232,7 +234,7 @@ public class Manager_Game : MonoBehaviour
 		switch (Manager_Game.Instance.Platform)
 		{
 			case eGame_Platform.Google:
-				sUrl = $"market://details?id=com.quadatro.jigsawmaster&referrer=utm_source%3Dblockpuzzlecity&utm_campaign%3D{campaign}";
+				sUrl = $"market://details?id=com.quadatro.jigsawmaster&referrer=utm_source%3Dblockpuzzlecity%26utm_campaign%3D{campaign}";
 				break;
 			case eGame_Platform.iPhone:
 			case eGame_Platform.iPad:
@@ -254,7 +256,7 @@ public class Manager_Game : MonoBehaviour
 		switch (Manager_Game.Instance.Platform)
 		{
 			case eGame_Platform.Google:
-				sUrl = $"market://details?id=com.quadatro.bpc&referrer=utm_source%3Dblockpuzzlecity&utm_campaign%3D{campaign}";
+				sUrl = $"market://details?id=com.quadatro.bpc&referrer=utm_source%3Dblockpuzzlecity%26utm_campaign%3D{campaign}";
 				break;
 			case eGame_Platform.iPhone:
 			case eGame_Platform.iPad:

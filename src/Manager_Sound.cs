@@ -93,6 +93,8 @@ public class Manager_Sound : MonoBehaviour
         // track.
         if (nIndex == -1 || Util.Platform.IsMusicPlaying())
         {
+			// The index asked for is kept, so focus and pause bring back only that.
+			CurrentBGMIndex = nIndex;
 			if (fadeTime > 0)
 			{
 				if (PrevBG != null)
@@ -150,6 +152,16 @@ public class Manager_Sound : MonoBehaviour
 				FadeTime = FadeLeft = fadeTime;
 				CurrentBG = BGMs[nIndex];
 				CurrentBG.volume = 0;
+
+				// With no fade time the switch is at once.
+				if (fadeTime <= 0)
+				{
+					if (PrevBG != null)
+					{
+						PrevBG.Stop();
+					}
+					CurrentBG.volume = Volume_BGM;
+				}
 			}
 
 			CurrentBG.Play();

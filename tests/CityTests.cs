@@ -80,6 +80,13 @@ public class CityTests
 		Harness.Run("orientation LandscapeRight", "wait 1");
 		Assert.Equal(DeviceOrientation.LandscapeRight, World.Orientation);
 		Assert.Equal(270, World.DataCameraRotation.fromUIz, 1);
+		// A DeviceChange made again (as a scene reload would) answers a turn once.
+		Object.Destroy(GameObject.Find("DeviceChange"));
+		Harness.Run("wait 0.1");
+		new GameObject("DeviceChange").AddComponent<DeviceChange>();
+		Debug.unityLogger.logEnabled = true;
+		string turned = Harness.Run("wait 0.1", "orientation LandscapeLeft", "wait 1");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(turned, "OnScreenRotationEvent : LandscapeLeft"));
 		Harness.Run("click Button_ZoomOut", "wait 0.5");
 		Assert.Equal(new Rect(0, 0.75f, 1, 0.25f), World.Camera_Map.rect);
 		Assert.Equal(zoom, World.Camera_Map.orthographicSize, 3);

@@ -62,7 +62,11 @@ public class MenuTests
         Harness.ToMainMenu();
         Assert.Contains("Clear 1 stages", Harness.Run("click Button_Menu_Quest", "wait 1", "screen"));
         Assert.Contains("\"Old Town\"", Harness.Run("click Button_Menu_Level", "wait 1", "screen"));
+        // Leaving a page releases a cancelled drag on its list.
+        Control_ScrollRect levels = Manager_MainMenu.Instance.List_Menes[1].MyScrollRect;
+        levels.isDragCancle = true;
         Assert.Contains("\"Clear 1 stages\"", Harness.Run("key Escape", "wait 1", "screen"));
+        Assert.False(levels.isDragCancle);
         Assert.Contains("\"Hill City\"", Harness.Run("click Button_Menu_City", "wait 1", "screen"));
 
         string exit = Harness.Run("key Escape", "wait 1", "screen");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,17 @@ public class SoundAdsTests
         Assert.False(music.isPlaying);
         Assert.Equal(0.5f, next.volume, 1);
         Assert.Contains("isPlaying = True", Harness.Run("wait 301", "inspect " + next.name));
+
+        // With no fade time the switch is at once; music stopped with -1 stays stopped when the app
+        // comes back (Unity's focus message).
+        sound.Play_BGM(music == sound.BGMs[2] ? 2 : 1, 0f);
+        Assert.False(next.isPlaying);
+        Assert.Equal(0.5f, sound.CurrentBG.volume, 1);
+        sound.Play_BGM(-1);
+        Harness.Run("wait 1.5");
+        typeof(Manager_Sound).GetMethod("OnApplicationFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sound, new object[] { true });
+        Harness.Run("wait 0.5");
+        Assert.DoesNotContain(sound.BGMs, source => source.isPlaying);
 
         Assert.Contains("isPlaying = True", Harness.Run("set Slider_Effect 50", "inspect Effect_Click"));
         Assert.Equal(0.5f, sound.Effects[(int)eSound_Effect.Click].volume);
@@ -172,6 +184,13 @@ public class SoundAdsTests
         admob.Check_Interstital(20);
         Assert.Equal(20, admob.CountInterstital);
         Assert.Contains("Ad shown: interstitial", Printed(() => admob.Check_Interstital()));
+
+        // After a failed load, the next time one is due a new load is asked for.
+        Harness.ToMainMenu(null, Settings("PLAYER_ADS_NOFILL", "1"));
+        Environment.SetEnvironmentVariable("PLAYER_ADS_NOFILL", null);
+        Assert.DoesNotContain("Ad shown", Printed(() => Admob.Instance.Check_Interstital()));
+        Harness.Run("wait 0.1");
+        Assert.True(Admob.Instance.adInterstitial.IsLoaded());
     }
 
     [Fact]
