@@ -53,15 +53,19 @@ public class BlockState_Move : BlockState
     }
 
     /// <summary>
-    /// Current_State already holds the next state here, so a Stage check means the block was
-    /// dropped on the grid.
+    /// Current_State still holds this state here, so the drop on the grid is told by the same cell
+    /// check as DragRelease.
     /// </summary>
     public override void ExitState(Unit_Block owner)
     {
         owner.MoveShadowBlock.transform.localPosition += new Vector3(0, 0, -3);
+        float fDestroyDelay = 0f;
 
-        if(owner.Current_State.Equals(BlockState_Stage.Instance))
+        if(owner.Check_MoveTile(owner.Position))
         {
+            // The ghost stops following the block and stays for its fade.
+            owner.MoveShadowBlock.enabled = false;
+            fDestroyDelay = 0.6f;
             // 스테이지 위로 올라간 상태에서 떨어뜨린 경우 맞음
             for(int i=0; i<owner.MoveShadowBlock.List_Tiles.Count; i++)
             {
@@ -76,8 +80,8 @@ public class BlockState_Move : BlockState
             owner.List_Tiles[i].SetOutline(false);
         }
 
-        // The ghost is always destroyed; any fade above runs on a destroyed object only briefly.
-        Object.Destroy(owner.MoveShadowBlock.gameObject);
+        // The ghost is always destroyed, after its fade when there is one.
+        Object.Destroy(owner.MoveShadowBlock.gameObject, fDestroyDelay);
 
         Manager_Sound.Instance.Play_Effect(eSound_Effect.Popup_Move);
     }

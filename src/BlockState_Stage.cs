@@ -60,6 +60,8 @@ public class BlockState_Stage : BlockState
 
         seq.Append(owner.transform.DOScale(1f, 0.2f).SetEase(Ease.OutBounce));
         seq.Append(owner.transform.DOLocalMoveZ(0, 0));
+        // The transform is its target, so ExitState's DOKill stops it.
+        seq.SetTarget(owner.transform);
         seq.Play();
 
         // Cells are filled at once, not after the animation, so the map is correct during the

@@ -110,8 +110,9 @@ public class CameraWalk : MonoBehaviour, IMsgAble
 			case MsgID.GameMediator_NewGameStarted:
 				{
 					// Clear first so the forwarded message reaches StateReady, which moves on to
-					// waiting for input.
+					// waiting for input; touches left from before (their ups dropped) are cleared.
 					m_fsm.ClearAndPushState(m_stateReady);
+					TouchInfoClear();
 					m_fsm.HandleMessage(msg);
 				}
 				break;

@@ -491,17 +491,16 @@ public class Control_3DWorld : MonoBehaviour
 
     /// <summary>
     /// With isForceLight the night flag comes from the sun altitude alone (night below 20 or above
-    /// 90) and every point and spot light is switched at once. Without it, the lamp and window
-    /// materials switch with hysteresis (night below 10, day again above 10, only checked under
-    /// 14), and lights change at most one per fLightCheckTime (0.03 s), picked at random, so they
-    /// fade in and out over many frames.
+    /// 90), and the lamp and window materials and every point and spot light are switched at once.
+    /// Without it, the lamp and window materials switch with hysteresis (night below 10, day again
+    /// above 10, only checked under 14), and lights change at most one per fLightCheckTime (0.03
+    /// s), picked at random, so they fade in and out over many frames.
     /// </summary>
     public void UpdateLight(bool isForceLight = false)
     {
         float sunAltitude = SunLight.GetSunAltitude();
 
-        // The forced path sets isNight and the lights but leaves the lamp and window materials as
-        // they were.
+        // The forced path sets isNight, the lamp and window materials and the lights.
         if(isForceLight)
         {
             if (sunAltitude > 90 || sunAltitude < 20)
@@ -518,6 +517,11 @@ public class Control_3DWorld : MonoBehaviour
         {            
             if (isNight)
             {
+                Material_Lamp.color = new Color32(210, 176, 116, 255);
+                Material_Window.SetColor("_Color", new Color32(80, 80, 80, 206));
+                Material_Window.EnableKeyword("_EMISSION");
+                Material_Window.SetColor("_EmissionColor", new Color32(210, 176, 116, 255));
+
                 foreach (Light light in List_Lights)
                 {
                     if (!light.enabled)
@@ -536,6 +540,11 @@ public class Control_3DWorld : MonoBehaviour
             }
             else
             {
+                Material_Lamp.color = new Color32(80, 90, 105, 255);
+                Material_Window.SetColor("_Color", new Color32(120, 200, 255, 120));
+                Material_Window.SetColor("_EmissionColor", new Color32(76, 76, 76, 255));
+                Material_Window.DisableKeyword("_EMISSION");
+
                 foreach (Light light in List_Lights)
                 {
                     if (light.enabled)
@@ -893,7 +902,9 @@ public class Control_3DWorld : MonoBehaviour
 
                     // The drag moves the camera by the opposite of the finger's ground movement,
                     // so the ground point under the finger stays under it.
+                    // A finger off the land moves nothing.
                     isRay = Collider_Land.Raycast(ray, out hit, 1000f); 
+                    if (isRay)
                     {
                         Vector3 travel = -(hit.point - Prev_Touch_Position);
 
@@ -938,8 +949,10 @@ public class Control_3DWorld : MonoBehaviour
                         // frame's travel is measured from where the finger is now.
                         ray = Camera_Animation.ScreenPointToRay(Manager_Touch.Instance.Current_Position);
                         
-                        Collider_Land.Raycast(ray, out hit, 1000f);
-                        Prev_Touch_Position = hit.point;
+                        if (Collider_Land.Raycast(ray, out hit, 1000f))
+                        {
+                            Prev_Touch_Position = hit.point;
+                        }
                     }
                 }
             }
@@ -1733,9 +1746,8 @@ public class Control_3DWorld : MonoBehaviour
 
             if (IsRotating)
             {
-                // StopAllCoroutines also stops a running capture or banner restore, which can
-                // leave IsRenderProcess or IsBannerProcess set.
-                StopAllCoroutines();
+                // Only the rotation is stopped; a running capture or banner restore goes on.
+                StopCoroutine(cameraRotationCoroutine);
                 Camera_Map.orthographicSize = Camera_Animation.orthographicSize = DataCameraRotation.toOrth;
                 Camera_Map.transform.rotation = Camera_Animation.transform.rotation = Camera_3DUI.transform.rotation = DataCameraRotation.toRot;
                 Camera_Map.rect = Camera_Animation.rect = Camera_3DUI.rect = DataCameraRotation.toRect;

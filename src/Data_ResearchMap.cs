@@ -49,8 +49,7 @@ public class Solve_Stage : GameData_Stage
         int n = 0;
         bool bTest = false;
         Block block;
-        // Only logs once 500 picks are exceeded; the loop keeps drawing until it finds an empty
-        // cell, so a map with no empty cells never exits.
+        // After 500 picks the seeding gives up and Solve returns null.
         int nFailCount = 500;
         for (int i = 0; i < Environment.Slice; i++)
         {
@@ -65,7 +64,10 @@ public class Solve_Stage : GameData_Stage
                     nY = UnityEngine.Random.Range(0, MapSizeY);
                     nFailCount--;
                     if (nFailCount < 0)
+                    {
                         Debug.LogError("faill over 500");
+                        return null;
+                    }
                 } while (tmpMap[nX, nY] != 0);
                 Point pStart = new Point(nX, nY);
 
@@ -359,9 +361,8 @@ public class Solve_Map
         Map[0] = mapData[0];
         for (int i = 1; i < mapData.Length; i++)
         {
-            // Here the test is > 200, so a value of exactly 200 is dropped, unlike the 2D
-            // overload.
-            Map[i] = mapData[i] > 200 ? mapData[i] : (byte)0;
+            // Keeps 200 and above, as the 2D overload does.
+            Map[i] = mapData[i] >= 200 ? mapData[i] : (byte)0;
         }
         
     }

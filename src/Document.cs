@@ -214,7 +214,10 @@ public class Document : MonoBehaviour
             // A finished chain never counts as claimable, even when its last target is met.
             if (bFull)
             {
-                nClearCount--;
+                if (data_play.State == eQuest_State.Clear)
+                {
+                    nClearCount--;
+                }
                 data_play.State = eQuest_State.NoMoreQuest;
             }
 
@@ -224,12 +227,12 @@ public class Document : MonoBehaviour
 
         // Order: NoMoreQuest last, then Clear before Progress, then ascending quest index.
         List_PlayingQuest.Sort((PlayData_Quest x, PlayData_Quest y) => {
-            if(x.State == eQuest_State.NoMoreQuest)
+            if(x.State == eQuest_State.NoMoreQuest && y.State != eQuest_State.NoMoreQuest)
             {
                 return 1;
             }
 
-            if(y.State == eQuest_State.NoMoreQuest)
+            if(y.State == eQuest_State.NoMoreQuest && x.State != eQuest_State.NoMoreQuest)
             {
                 return -1;
             }
@@ -243,11 +246,7 @@ public class Document : MonoBehaviour
                 return 1;
             }
 
-            if (x.Quest.Index < y.Quest.Index)
-            {
-                return -1;
-            }
-            return 1;
+            return x.Quest.Index.CompareTo(y.Quest.Index);
         });
 
 
@@ -1156,9 +1155,11 @@ public class Control_RewardBuilding : Control_Building
                 break;
             }
         }
-        // Without a matching material, the clone stays in place and no Destroy is scheduled.
+        // Without a matching material there is no effect, and the clone goes at once.
         if (cloneMaterial == null)
         {
+            DestroyImmediate(clone.gameObject);
+            clone = null;
             return;
         }
         cloneMaterial.shader = Shader.Find("Particles/Additive");

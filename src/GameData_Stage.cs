@@ -100,7 +100,8 @@ public class GameData_Stage
                 }
             }
 
-            isInit = true;
+            // Without a prefab no tiles were made, so the next call builds the pools again.
+            isInit = prefab != null;
         }
         else
         {

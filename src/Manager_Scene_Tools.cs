@@ -37,12 +37,12 @@ public partial class Manager_Scene
 	}
 
 	/// <summary>
-	/// The map tool: pieces, smallest and largest piece from sliders (Slice at most 8 keeps the
-	/// seeding loop finite on the example board); Button_Solve partitions the board.
+	/// The map tool: pieces, smallest and largest piece from sliders; Button_Solve partitions the
+	/// board.
 	/// </summary>
 	static void Build_Generator(Transform canvas)
 	{
-		Slider slice = Make_Slider("Slider_Slice", canvas, Top, Top, new Vector2(0, -100), new Vector2(800, 60), 8);
+		Slider slice = Make_Slider("Slider_Slice", canvas, Top, Top, new Vector2(0, -100), new Vector2(800, 60), 20);
 		Slider min = Make_Slider("Slider_MinBlockSize", canvas, Top, Top, new Vector2(0, -200), new Vector2(800, 60), 10);
 		Slider max = Make_Slider("Slider_MaxBlockSize", canvas, Top, Top, new Vector2(0, -300), new Vector2(800, 60), 50);
 		slice.value = 4;

@@ -282,8 +282,9 @@ public class Manager_Touch : MonoBehaviour
 		}
 
 		Vector3 Pos_World_Current = Vector3.zero;
-		// Only single-touch Press and Drag update the deltas; other states keep the last values.
-		if (CurrentTouch == Touch_State.Press)
+		// Only single-touch Press and Drag update the deltas; other states keep the last values. A
+		// drag that follows another state, such as a lifted second finger, starts over as a press.
+		if (CurrentTouch == Touch_State.Press || CurrentTouch == Touch_State.Drag && PrevTouch != Touch_State.Press && PrevTouch != Touch_State.Drag)
 		{
 			Pos_World_Current = CurrentCamera.ScreenToWorldPoint(Current_Position);
 			Delta = Vector3.zero;

@@ -301,7 +301,7 @@ public class Unit_Block : MonoBehaviour
 	{
 		// z of -2 brings the lifted block in front of board pieces. Its cells are marked with
 		// byte.MaxValue until Move_Down writes TileIndex back.
-		base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y, -2f) + this.Center;
+		base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y, -2f);
 		foreach (Unit_Tile unit_Tile in this.List_Tiles)
 		{
 			Point pt = unit_Tile.Position + this.Position;

@@ -132,7 +132,10 @@ public class Unit_Tile : MonoBehaviour
 			this.MyImage.color = Util.GetBlockColor(this.ColorIndex);
 			return;
 		}
-		this.MySprite = base.GetComponent<SpriteRenderer>();
+		if (this.MySprite == null)
+		{
+			this.MySprite = base.GetComponent<SpriteRenderer>();
+		}
 		// An outline looks up the sprite at ColorIndex + 40. If no sprite is found, the tile is
 		// tinted instead. The Image path ignores the outline.
 		Sprite colorBlock_Sprite = Manager_Resource.GetColorBlock_Sprite(this.ColorIndex + num);

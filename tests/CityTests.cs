@@ -102,6 +102,14 @@ public class CityTests
 
 		Harness.Run("click Toggle_Graphic", "wait 0.5");
 		Assert.True(World.ActiveMap.activeSelf && !World.Image_Render.gameObject.activeSelf);
+
+		// A turn during a turn, while the banner view goes back, stops only the first turn.
+		Harness.Run($"tap {banner.x} {banner.y}", "wait 1", "click Button_Banner_Back");
+		World.OnScreenRotationEvent(DeviceOrientation.LandscapeLeft);
+		Harness.Run("wait 0.05");
+		World.OnScreenRotationEvent(DeviceOrientation.LandscapeRight);
+		Harness.Run("wait 1");
+		Assert.False(World.IsBannerProcess);
 	}
 
 	// Presses R (a random hour) until the forced light update gives the wanted night flag.
@@ -125,6 +133,7 @@ public class CityTests
 			Assert.All(World.List_Lights, light => Assert.Equal(bNight, light.enabled));
 			Assert.Equal(3, World.List_Lights.Count);
 			Assert.Equal(bNight, World.Control_SkyTree.IsOn);
+			Assert.Equal((Color)(bNight ? new Color32(210, 176, 116, 255) : new Color32(80, 90, 105, 255)), World.Material_Lamp.color);
 		}
 
 		// The clock shows the hour; the clouds drift.

@@ -37,6 +37,18 @@ public class StageTests
         return Regex.Match(Harness.Run($"inspect board[{x},{y}]"), @"mTileIndex = (\d+)").Groups[1].Value;
     }
 
+    // One frame with these touches: finger id, screen position and phase for each.
+    static void Touches(params (int id, Vector2 at, TouchPhase phase)[] touches)
+    {
+        Engine.Touches.Clear();
+        foreach (var t in touches)
+        {
+            Engine.Touches.Add(new Touch { fingerId = t.id, position = t.at, phase = t.phase });
+        }
+        Harness.Run("wait 0.01");
+        Engine.Touches.Clear();
+    }
+
     static bool InDock(int n)
     {
         return Manager_Stage.Instance.List_Blocks[n - 1].transform.parent == Manager_Stage.Instance.Control_Dock.Root_Map;
@@ -64,6 +76,33 @@ public class StageTests
         Drag(1, 5, 0);
         Assert.True(InDock(1));
         Assert.Equal("0", Cell(tile.X, tile.Y));
+
+        // Dropped on its place, piece 1 leaves its ghost to fade; picked up again while it settles, it
+        // follows the finger.
+        Unit_Block block = Manager_Stage.Instance.List_Blocks[0];
+        Vector2 from = Harness.Where(block.name), to = Place(block, 0, -2), place = Place(block, 0, 0);
+        Harness.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from[0], from[1], to[0], to[1]), "wait 0.05");
+        Assert.NotNull(GameObject.Find(block.name + "(Clone)"));
+        float y = block.transform.localPosition.y, cell = Harness.Where("board[1,0]")[0] - Harness.Where("board[0,0]")[0];
+        Harness.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2} 0.3", place[0], place[1], place[1] - 400));
+        Assert.Equal(y - 400 / cell, block.transform.localPosition.y, 0);
+        Harness.Run("wait 1");
+        Assert.True(InDock(1));
+
+        // A second finger that comes and goes while piece 2 is dragged doesn't make it jump.
+        Unit_Block piece = Manager_Stage.Instance.List_Blocks[1];
+        Vector2 at = Harness.Where(piece.name), up = at + new Vector2(0, 100), far = at + new Vector2(0, 300);
+        Touches((0, at, TouchPhase.Began));
+        Touches((0, up, TouchPhase.Moved));
+        Touches((0, far, TouchPhase.Moved), (1, new Vector2(100, 100), TouchPhase.Began));
+        Vector3 held = piece.transform.position;
+        Touches((0, far, TouchPhase.Moved), (1, new Vector2(100, 100), TouchPhase.Ended));
+        Touches((0, far, TouchPhase.Stationary));
+        Touches((0, far, TouchPhase.Stationary));
+        Assert.Equal(held, piece.transform.position);
+        Touches((0, far, TouchPhase.Ended));
+        Harness.Run("wait 1");
+        Assert.True(InDock(2));
 
         Drag(2, 0, 0);
         Drag(1, 0, 0);

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class ToolsTests
@@ -39,6 +40,11 @@ public class ToolsTests
         Harness.Scene("Generator");
         Assert.Contains("Solve: null", Harness.Run("set Slider_MaxBlockSize 7", "click Button_Solve"));
         Assert.Contains("Solve: null", Harness.Run("set Slider_MaxBlockSize 16", "set Slider_MinBlockSize 9", "click Button_Solve"));
+
+        // More pieces than the 32 free cells can seed: the seeding gives up (a hang fails the wait).
+        System.Threading.Tasks.Task<string> solve = System.Threading.Tasks.Task.Run(() => Harness.Run("set Slider_MinBlockSize 2", "set Slider_Slice 17", "click Button_Solve"));
+        Assert.True(solve.Wait(30000));
+        Assert.Contains("Solve: null", solve.Result);
     }
 
     [Fact]
@@ -68,6 +74,21 @@ public class ToolsTests
         Assert.StartsWith("1692x1692", Where("Board"));
         Harness.Run("wait 0.4", "pinch 540 960 200 400");
         Assert.Equal("1080x1080 center 540,960", Where("Board"));
+
+        Harness.Run("click Button_NewGame", "pinch 540 960 200 400");
+        Assert.StartsWith("2160x2160", Where("Board"));
+
+        // Two fingers down when the next ending starts, lifted during it: the next game forgets them.
+        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary })
+        {
+            Engine.Touches.Clear();
+            Engine.Touches.Add(new Touch { fingerId = 1, position = new Vector2(400, 960), phase = phase });
+            Engine.Touches.Add(new Touch { fingerId = 2, position = new Vector2(700, 960), phase = phase });
+            Harness.Run("wait 0.02");
+        }
+        Harness.Run("click Button_Ending", "wait 0.1");
+        Engine.Touches.Clear();
+        Harness.Run("wait 0.6");
 
         Harness.Run("click Button_NewGame", "pinch 540 960 200 400");
         Assert.StartsWith("2160x2160", Where("Board"));

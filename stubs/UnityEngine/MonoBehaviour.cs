@@ -19,6 +19,12 @@ namespace UnityEngine
             Engine.StopCoroutines(this);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+            routine.parent = null;
+        }
+
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);
