@@ -35,7 +35,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void GeneratorGivesNullWhenPiecesCannotReachTheirSizes()
+    public async System.Threading.Tasks.Task GeneratorGivesNullWhenPiecesCannotReachTheirSizes()
     {
         Harness.Scene("Generator");
         Assert.Contains("Solve: null", Harness.Run("set Slider_MaxBlockSize 7", "click Button_Solve"));
@@ -43,8 +43,8 @@ public class ToolsTests
 
         // More pieces than the 32 free cells can seed: the seeding gives up (a hang fails the wait).
         System.Threading.Tasks.Task<string> solve = System.Threading.Tasks.Task.Run(() => Harness.Run("set Slider_MinBlockSize 2", "set Slider_Slice 17", "click Button_Solve"));
-        Assert.True(solve.Wait(30000));
-        Assert.Contains("Solve: null", solve.Result);
+        Assert.Same(solve, await System.Threading.Tasks.Task.WhenAny(solve, System.Threading.Tasks.Task.Delay(30000)));
+        Assert.Contains("Solve: null", await solve);
     }
 
     [Fact]
