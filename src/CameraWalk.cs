@@ -12,7 +12,7 @@ public class CameraWalk : MonoBehaviour, IMsgAble
 		get { return m_this; }
 	}
 	private const int MultiTouchCount = 2;
-	private TouchInfo[] m_touchInfos = new TouchInfo[2];
+	private TouchInfo[] m_touchInfos = new TouchInfo[MultiTouchCount];
 
 	private Camera m_camera;
 	private Canvas m_canvas;
@@ -308,7 +308,7 @@ public class CameraWalk : MonoBehaviour, IMsgAble
 		int insideIndex = -1;
 		int outsideIndex1 = -1;
 		int outsideIndex2 = -1;
-		int tableForInsideAxisSum = 0;
+		int outsideIndexSum = 0;
 		// Counts which fitted-view corners lie inside the board. Rect.Contains is half-open and
 		// both rects are axis-aligned, so the count is 0, 1, 2 or 4.
 		for (int a = 0; a < 4; ++a)
@@ -326,12 +326,12 @@ public class CameraWalk : MonoBehaviour, IMsgAble
 				if (outsideIndex1 == -1)
 				{
 					outsideIndex1 = a;
-					tableForInsideAxisSum += a;
+					outsideIndexSum += a;
 				}
 				else if (outsideIndex2 == -1)
 				{
 					outsideIndex2 = a;
-					tableForInsideAxisSum += a;
+					outsideIndexSum += a;
 				}
 			}
 		}
@@ -353,7 +353,7 @@ public class CameraWalk : MonoBehaviour, IMsgAble
 			Vector2 translation = curOrigin;
 			// The two outside corners are adjacent, so their index sum names the uncovered edge: 1
 			// top, 2 left, 4 right, 5 bottom. Only that axis moves.
-			switch (tableForInsideAxisSum)
+			switch (outsideIndexSum)
 			{
 				case 1:
 					{

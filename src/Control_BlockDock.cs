@@ -423,27 +423,27 @@ public class Control_BlockDock : MonoBehaviour
 
                 nTile = AllField[j, k];
 
-                Unit_Tile tileTile = GameObject.Instantiate(Prefab_Tile);
+                Unit_Tile tileBG = GameObject.Instantiate(Prefab_Tile);
 
                 // 정답지 대상임.
-                tileTile.name = string.Format("dock[{0},{1}]", j, k);
-                tileTile.transform.SetParent(Root_MapTile);
-                tileTile.transform.localScale = Vector3.one * 0.01f;
-                tileTile.transform.localPosition = new Vector3(j, k, 1);
+                tileBG.name = string.Format("dock[{0},{1}]", j, k);
+                tileBG.transform.SetParent(Root_MapTile);
+                tileBG.transform.localScale = Vector3.one * 0.01f;
+                tileBG.transform.localPosition = new Vector3(j, k, 1);
 
-                tileTile.Init(0, -1);
-                List_BGTiles.Add(tileTile);
-                Destroy(tileTile.GetComponent<PolygonCollider2D>());
+                tileBG.Init(0, -1);
+                List_BGTiles.Add(tileBG);
+                Destroy(tileBG.GetComponent<PolygonCollider2D>());
 
                 pt.X = j;
                 pt.Y = k;
 
                 if (nTile < 200)
-                    tileTile.MySprite.color = new Color32(129, 116, 116, 127);
+                    tileBG.MySprite.color = new Color32(129, 116, 116, 127);
                 else if (nTile == 255)
-                    tileTile.MySprite.color = new Color(0f, 0f, 0f, 0.1f);
+                    tileBG.MySprite.color = new Color(0f, 0f, 0f, 0.1f);
                 else
-                    tileTile.MySprite.color = new Color32(0, 0, 0, 255);
+                    tileBG.MySprite.color = new Color32(0, 0, 0, 255);
             }
         }
     }

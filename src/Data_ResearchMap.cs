@@ -37,9 +37,9 @@ public class Solve_Stage : GameData_Stage
     /// them over the remaining empty cells, retrying the growth up to 200 times. Returns null if no
     /// attempt succeeds.
     /// </summary>
-    public Solve_Map Solve(Stage_Environment eniv)
+    public Solve_Map Solve(Stage_Environment env)
     {
-        Environment = eniv;
+        Environment = env;
         byte[,] tmpMap = (byte[,])Map.Clone();
         List<Block> listBlock = new List<Block>();
         List<Point> listEmptyPoint = new List<Point>();
@@ -47,7 +47,7 @@ public class Solve_Stage : GameData_Stage
         int nX = 0;
         int nY = 0;
         int n = 0;
-        bool bTest = false;
+        bool bPlaced = false;
         Block block;
         // After 500 picks the seeding gives up and Solve returns null.
         int nFailCount = 500;
@@ -57,7 +57,7 @@ public class Solve_Stage : GameData_Stage
             listBlock.Add(block);
             do
             {
-                bTest = false;
+                bPlaced = false;
                 do
                 {
                     nX = UnityEngine.Random.Range(0, MapSizeX);
@@ -100,7 +100,7 @@ public class Solve_Stage : GameData_Stage
                     {
                         block.List_Points.Add(pStart);
                         block.List_Points.Add(pDest);
-                        bTest = true;
+                        bPlaced = true;
                         // Region ids are i + 1 so 0 keeps meaning empty; ids stay below 200, the
                         // range the growth step treats as a region.
                         tmpMap[pStart.X, pStart.Y] = (byte)(i + 1);
@@ -108,7 +108,7 @@ public class Solve_Stage : GameData_Stage
                         break;
                     }
                 }
-            } while (bTest == false);
+            } while (bPlaced == false);
         }
 
         for (int j = 0; j < MapSizeY; j++)
@@ -175,7 +175,7 @@ public class Solve_Stage : GameData_Stage
     {
         // Works on a clone so the seeded map can be reused by the next attempt.
         byte[,] tmpMap2 = (byte[,])bytes.Clone();
-        int[] r2;
+        int[] r;
         int n;
         int nFailCount = 0;
         int nCount = 0;
@@ -188,19 +188,19 @@ public class Solve_Stage : GameData_Stage
             // using up the 200-iteration budget.
             Point pt = listEmptyPoint[UnityEngine.Random.Range(0, listEmptyPoint.Count)];
             
-            r2 = new int[4] { -1, -1, -1, -1 };
+            r = new int[4] { -1, -1, -1, -1 };
             for (int j = 0; j < 4; j++)
             {
                 do
                 {
                     n = UnityEngine.Random.Range(0, 4);
-                } while (r2[n] != -1);
-                r2[n] = j;
+                } while (r[n] != -1);
+                r[n] = j;
             }
             for (int j = 0; j < 4; j++)
             {
                 Point ptDest = null;
-                switch (r2[j])
+                switch (r[j])
                 {
                     case 0: ptDest = pt.GetUp(); break;
                     case 1: ptDest = pt.GetDown(); break;
@@ -210,13 +210,13 @@ public class Solve_Stage : GameData_Stage
 
                 if (ptDest.X < 0 || ptDest.Y < 0 || ptDest.X >= MapSizeX || ptDest.Y >= MapSizeY)
                     continue;
-                byte n3 = tmpMap2[ptDest.X, ptDest.Y];
-                if(n3 > 0 && n3 < 200)
+                byte nRegion = tmpMap2[ptDest.X, ptDest.Y];
+                if(nRegion > 0 && nRegion < 200)
                 {
-                    if (listBlock[n3 - 1].List_Points.Count < Environment.MaxBlockSize)
+                    if (listBlock[nRegion - 1].List_Points.Count < Environment.MaxBlockSize)
                     {
                         tmpMap2[pt.X, pt.Y] = tmpMap2[ptDest.X, ptDest.Y];
-                        listBlock[n3 - 1].List_Points.Add(pt);
+                        listBlock[nRegion - 1].List_Points.Add(pt);
                         listEmptyPoint.Remove(pt);
                         break;
                     }
@@ -289,13 +289,13 @@ public class Solve_Map
 
         // Byte 0 holds the width; cells follow row by row. A 4x3 map is 13 bytes, and (13 - 1) / 4
         // = 3 rows.
-        byte nSize = Map[0];
-        int nYSize = (Map.Length - 1) / nSize;
+        byte nXSize = Map[0];
+        int nYSize = (Map.Length - 1) / nXSize;
         for (int j = 0; j < nYSize; j++)
         {
-            for (int i = 0; i < nSize; i++)
+            for (int i = 0; i < nXSize; i++)
             {
-                if (Map[i + j * nSize + 1] == 255)
+                if (Map[i + j * nXSize + 1] == 255)
                     sb.Append("▦");
                 else
                     sb.Append("□");
@@ -308,19 +308,19 @@ public class Solve_Map
     {
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-        byte nSize = Map[0];
-        int nYSize = (Map.Length - 1) / nSize;
+        byte nXSize = Map[0];
+        int nYSize = (Map.Length - 1) / nXSize;
         for (int j = 0; j < nYSize; j++)
         {
-            for (int i = 0; i < nSize; i++)
+            for (int i = 0; i < nXSize; i++)
             {
-                if (List_Solves[nIndex][i + j * nSize + 1] == 255)
+                if (List_Solves[nIndex][i + j * nXSize + 1] == 255)
                     sb.Append("□");
                 else
                 {
                     // Symbols are chosen by region id; ids above 8 fall through to the default
                     // symbol.
-                    switch (List_Solves[nIndex][i + j * nSize + 1])
+                    switch (List_Solves[nIndex][i + j * nXSize + 1])
                     {
                         case 1: sb.Append("★"); break;
                         case 2: sb.Append("■"); break;

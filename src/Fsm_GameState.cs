@@ -43,17 +43,17 @@ public class Fsm_GameState_Stage : Fsm_GameState
 /// </summary>
 public class Fsm_StageState : FSM_State<GameData_Stage>
 {
-    public override void EnterState(GameData_Stage StageState)
+    public override void EnterState(GameData_Stage owner)
     {
 
     }
 
-    public override void ExitState(GameData_Stage StageState)
+    public override void ExitState(GameData_Stage owner)
     {
 
     }
 
-    public override void UpdateState(GameData_Stage StageState)
+    public override void UpdateState(GameData_Stage owner)
     {
 
     }

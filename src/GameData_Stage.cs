@@ -181,23 +181,22 @@ public class GameData_Stage
 
         CellCount = 0;
 
-        byte cc = 0;
+        byte nMaxPieceId = 0;
 
         int n;
 
-        byte tmp;
         for (int x = 0; x < MapSizeX; x++)
         {
             for (int y = 0; y < MapSizeY; y++)
             {
                 n = x + y * MapSizeX + 1;
-                Units[x, y].TileIndex = Map[x, y] = Field[x, y] = tmp = map[n];
+                Units[x, y].TileIndex = Map[x, y] = Field[x, y] = map[n];
 
                 if (Map[x, y] > 0 && Map[x, y] < 200)
                 {
-                    if (cc < Map[x, y])
+                    if (nMaxPieceId < Map[x, y])
                     {
-                        cc = Map[x, y];
+                        nMaxPieceId = Map[x, y];
                     }
 
                     Field[x, y] = 0;
@@ -207,7 +206,7 @@ public class GameData_Stage
         }
 
         // Slice is the highest piece id seen among free cells.
-        Slice = cc;
+        Slice = nMaxPieceId;
     }
 
     public void Init(byte[] map)
@@ -223,11 +222,10 @@ public class GameData_Stage
 
         CellCount = 0;
 
-        byte cc = 0;
+        byte nMaxPieceId = 0;
 
         int n;
 
-        byte tmp;
         for (int x = 0; x < MapSizeX; x++)
         {
             for (int y = 0; y < MapSizeY; y++)
@@ -235,13 +233,13 @@ public class GameData_Stage
                 n = x + y * MapSizeX + 1;
                 // Field keeps walls (200 and up) and zeroes, and Map keeps the piece ids used for
                 // hints.
-                Map[x, y] = Field[x, y] = tmp = map[n];
+                Map[x, y] = Field[x, y] = map[n];
 
                 if (Map[x, y] > 0 && Map[x, y] < 200)
                 {
-                    if (cc < Map[x, y])
+                    if (nMaxPieceId < Map[x, y])
                     {
-                        cc = Map[x, y];
+                        nMaxPieceId = Map[x, y];
                     }
 
                     Field[x, y] = 0;
@@ -250,7 +248,7 @@ public class GameData_Stage
             }
         }
 
-        Slice = cc;
+        Slice = nMaxPieceId;
     }
 
     public void InitString(string map, int nSizeX, int nSizeY)
@@ -260,13 +258,13 @@ public class GameData_Stage
 
         // Removes the two-character sequence backslash-n, not real line breaks, because the string
         // is verbatim.
-        string Temp = map.Replace(@"\n", string.Empty);
+        string strCells = map.Replace(@"\n", string.Empty);
 
         Map = new byte[nSizeX, nSizeY];
 
 
-        // Only warns when there is extra text; text that is too short throws at Temp[n].
-        if (Temp.Length > nSizeX * nSizeY)
+        // Only warns when there is extra text; text that is too short throws at strCells[n].
+        if (strCells.Length > nSizeX * nSizeY)
             Debug.LogWarning("Error Size");
 
         CellCount = 0;
@@ -277,7 +275,7 @@ public class GameData_Stage
                 int n = x + y * MapSizeX;
 
                 // 'O' marks a free cell; any other character is a 0xFF blocked cell.
-                if (Temp[n].Equals('O'))
+                if (strCells[n].Equals('O'))
                 {
                     CellCount++;
                     Map[x, y] = 0;

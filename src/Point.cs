@@ -68,12 +68,10 @@ public class Point
 
     public static Point     FindPoint(List<Point> points, Point pt)
     {
-        Point   foundPt = points.Find((p) =>
+        return points.Find((p) =>
         {
             return p.X == pt.X && p.Y == pt.Y;
         });
-
-        return foundPt;
     }
 
     public void         Offset(int dx, int dy)

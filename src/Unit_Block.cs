@@ -140,18 +140,17 @@ public class Unit_Block : MonoBehaviour
 		this.Size.X = block.Size.X;
 		this.Size.Y = block.Size.Y;
 		this.Center = new Vector3((float)this.Size.X * 0.5f, (float)this.Size.Y * 0.5f, 0f);
-		foreach (Unit_Tile unit_Tile in block.List_Tiles)
+		foreach (Unit_Tile sourceTile in block.List_Tiles)
 		{
-			Unit_Tile unit_Tile2 = UnityEngine.Object.Instantiate<Unit_Tile>(Manager_Stage.Instance.Prefab_Tile);
-			unit_Tile2.Init(this.TileIndex, (int)this.ColorIndex);
-			unit_Tile2.Position = new Point(unit_Tile.Position);
-			this.List_Tiles.Add(unit_Tile2);
-			Unit_Tile unit_Tile3 = unit_Tile2;
-			unit_Tile3.Color *= 1.15f;
-			unit_Tile2.transform.SetParent(base.transform);
-			unit_Tile2.transform.localScale = Vector3.one * 0.01f;
-			unit_Tile2.transform.localPosition = new Vector3((float)unit_Tile2.Position.X, (float)unit_Tile2.Position.Y) - this.Center;
-			unit_Tile2.name = string.Format("{0}_tile_{1}", this.TileIndex, unit_Tile2.Position);
+			Unit_Tile cloneTile = UnityEngine.Object.Instantiate<Unit_Tile>(Manager_Stage.Instance.Prefab_Tile);
+			cloneTile.Init(this.TileIndex, (int)this.ColorIndex);
+			cloneTile.Position = new Point(sourceTile.Position);
+			this.List_Tiles.Add(cloneTile);
+			cloneTile.Color *= 1.15f;
+			cloneTile.transform.SetParent(base.transform);
+			cloneTile.transform.localScale = Vector3.one * 0.01f;
+			cloneTile.transform.localPosition = new Vector3((float)cloneTile.Position.X, (float)cloneTile.Position.Y) - this.Center;
+			cloneTile.name = string.Format("{0}_tile_{1}", this.TileIndex, cloneTile.Position);
 		}
 		this.StartPosition.X = block.StartPosition.X;
 		this.StartPosition.Y = block.StartPosition.Y;
@@ -465,35 +464,34 @@ public class Unit_Block : MonoBehaviour
 	{
 		foreach (Unit_Tile unit_Tile in this.List_Tiles)
 		{
-			int num = (this.TileValue(unit_Tile, new Point(0, 1)) ? 1 : 0) + ((this.TileValue(unit_Tile, new Point(1, 1)) ? 1 : 0) << 1) + ((this.TileValue(unit_Tile, new Point(1, 0)) ? 1 : 0) << 2) + ((this.TileValue(unit_Tile, new Point(1, -1)) ? 1 : 0) << 3) + ((this.TileValue(unit_Tile, new Point(0, -1)) ? 1 : 0) << 4) + ((this.TileValue(unit_Tile, new Point(-1, -1)) ? 1 : 0) << 5) + ((this.TileValue(unit_Tile, new Point(-1, 0)) ? 1 : 0) << 6) + ((this.TileValue(unit_Tile, new Point(-1, 1)) ? 1 : 0) << 7);
-			byte b = (byte)num;
+			int nMask = (this.TileValue(unit_Tile, new Point(0, 1)) ? 1 : 0) + ((this.TileValue(unit_Tile, new Point(1, 1)) ? 1 : 0) << 1) + ((this.TileValue(unit_Tile, new Point(1, 0)) ? 1 : 0) << 2) + ((this.TileValue(unit_Tile, new Point(1, -1)) ? 1 : 0) << 3) + ((this.TileValue(unit_Tile, new Point(0, -1)) ? 1 : 0) << 4) + ((this.TileValue(unit_Tile, new Point(-1, -1)) ? 1 : 0) << 5) + ((this.TileValue(unit_Tile, new Point(-1, 0)) ? 1 : 0) << 6) + ((this.TileValue(unit_Tile, new Point(-1, 1)) ? 1 : 0) << 7);
+			byte b = (byte)nMask;
 			// A diagonal bit is kept only when both edges beside it are set. Every test reads the
 			// unmasked b, so their order does not matter. Example: right plus up-right gives 6. Up
 			// is clear, so the result is 4: sprite 1 rotated -90 degrees.
-			if ((int)(b | 254) != 255)
+			if ((b | 254) != 255)
 			{
-				num &= 125;
+				nMask &= 125;
 			}
-			if ((int)(b | 251) != 255)
+			if ((b | 251) != 255)
 			{
-				num &= 245;
+				nMask &= 245;
 			}
-			if ((int)(b | 239) != 255)
+			if ((b | 239) != 255)
 			{
-				num &= 215;
+				nMask &= 215;
 			}
-			if ((int)(b | 191) != 255)
+			if ((b | 191) != 255)
 			{
-				num &= 95;
+				nMask &= 95;
 			}
-			int index = this.GetIndex((byte)num);
+			int index = this.GetIndex((byte)nMask);
 			// Masks that GetIndex does not list, or indices past List_BlockSprite, leave the
 			// tile's sprite unchanged.
 			if (index >= 0 && index < this.Manager.List_BlockSprite.Count && this.TileValue(unit_Tile, Point.Empty))
 			{
 				unit_Tile.MySprite.sprite = this.Manager.List_BlockSprite[index];
-				Matrix4x4 transform = this.GetTransform((byte)num);
-				unit_Tile.transform.rotation = transform.rotation;
+				unit_Tile.transform.rotation = this.GetTransform((byte)nMask).rotation;
 			}
 		}
 	}

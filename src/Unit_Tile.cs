@@ -122,10 +122,10 @@ public class Unit_Tile : MonoBehaviour
 		{
 			this.MyImage = base.GetComponent<Image>();
 		}
-		int num = 0;
+		int nSpriteOffset = 0;
 		if (this.IsOutline)
 		{
-			num += 40;
+			nSpriteOffset += 40;
 		}
 		if (this.MyImage != null)
 		{
@@ -138,7 +138,7 @@ public class Unit_Tile : MonoBehaviour
 		}
 		// An outline looks up the sprite at ColorIndex + 40. If no sprite is found, the tile is
 		// tinted instead. The Image path ignores the outline.
-		Sprite colorBlock_Sprite = Manager_Resource.GetColorBlock_Sprite(this.ColorIndex + num);
+		Sprite colorBlock_Sprite = Manager_Resource.GetColorBlock_Sprite(this.ColorIndex + nSpriteOffset);
 		if (colorBlock_Sprite != null)
 		{
 			this.MySprite.sprite = colorBlock_Sprite;
