@@ -183,19 +183,19 @@ public class Admob_NativeAdvanced : MonoBehaviour
         }
 
         // 콜라이더 사이즈 사용
-        RectTransform Rect = target.GetComponent<RectTransform>();
+        RectTransform targetRect = target.GetComponent<RectTransform>();
 		// A child collider gets its RectTransform set to the target's size first, then its box is
 		// sized from that rect.
 		if( collider.gameObject != target.gameObject )
 		{
 			RectTransform tempRect = collider.GetComponent<RectTransform>();
-			tempRect.sizeDelta = Rect.rect.size;
+			tempRect.sizeDelta = targetRect.rect.size;
             collider.size = tempRect.rect.size;
 		}
 		else 
 		{
-			collider.size = Rect.rect.size;
-			collider.center = Rect.rect.center;
+			collider.size = targetRect.rect.size;
+			collider.center = targetRect.rect.center;
 		}
         // Registered objects need an enabled trigger collider so the plugin can detect taps on
         // them.
@@ -499,11 +499,10 @@ public class Admob_NativeAdvanced : MonoBehaviour
     }
     void OnClick_Banner()
     {
-        string str = ADType.ToString();
-        string strIndex = Manager_Game.Instance.GetUrl_Jigsaw(str);
-        if (!string.IsNullOrEmpty(strIndex))
+        string strUrl = Manager_Game.Instance.GetUrl_Jigsaw(ADType.ToString());
+        if (!string.IsNullOrEmpty(strUrl))
         {
-            Application.OpenURL(strIndex);
+            Application.OpenURL(strUrl);
         }
     }
 }

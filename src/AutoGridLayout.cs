@@ -72,7 +72,6 @@ public class AutoGridLayout : GridLayoutGroup
 
         // Cells share what is left after padding and gaps. Width 300, padding 10+10, spacing 5 and
         // 3 columns give (300-20-10)/3 = 90.
-        Vector2 s = new Vector2(cellWidth / newColumn, cellHeight / newRow);
-        base.cellSize = s;
+        base.cellSize = new Vector2(cellWidth / newColumn, cellHeight / newRow);
     }
 }

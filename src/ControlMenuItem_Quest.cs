@@ -31,10 +31,7 @@ public class ControlMenuItem_Quest : ControlMenuItem
         // the numbers added at the end.
         if(Data.Quest.Description.Contains("[cnt]"))
         {
-            string str = Data.Quest.Description;
-            str = str.Replace("[cnt]",Data.Detail.Target_Count.ToString());
-
-            Text_Desc.text = str;
+            Text_Desc.text = Data.Quest.Description.Replace("[cnt]",Data.Detail.Target_Count.ToString());
         }
         else
         {

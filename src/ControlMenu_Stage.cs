@@ -39,10 +39,10 @@ public class ControlMenu_Stage : ControlMenu
         List_StageIndex.Clear();
 
         // Row count rounds up: 12 stages give 12 / 5 = 2, plus 1 for the remainder, so 3 rows.
-        int nStageCount = (int)Document.Instance.CurrentLevel.List_Stage.Count / 5;
-        if (Document.Instance.CurrentLevel.List_Stage.Count % 5 > 0) nStageCount++;
+        int nRowCount = Document.Instance.CurrentLevel.List_Stage.Count / 5;
+        if (Document.Instance.CurrentLevel.List_Stage.Count % 5 > 0) nRowCount++;
 
-        for (int i = 0; i < nStageCount; i++)
+        for (int i = 0; i < nRowCount; i++)
         {
             List_StageIndex.Add(i);
         }
@@ -50,27 +50,27 @@ public class ControlMenu_Stage : ControlMenu
         int nLastStage = Document.Instance.Current_MaxClear();
         // The ad goes after the row of the next stage, capped at the last row; with MaxClear 6 it
         // is (7 / 5) + 1 = 2.
-        int nCurrentFirstIndex = Mathf.Min((nLastStage + 1) / 5 + 1, List_StageIndex.Count - 1);
+        int nAdRowIndex = Mathf.Min((nLastStage + 1) / 5 + 1, List_StageIndex.Count - 1);
 
-        int offsetPos = nCurrentFirstIndex - 1;
+        int nScrollIndex = nAdRowIndex - 1;
         // Near the top the view starts at 0; near the bottom it goes to the end of the list, which
         // now holds Count rows plus the ad.
-        if(nCurrentFirstIndex < 2)
+        if(nAdRowIndex < 2)
         {
-            offsetPos = 0;
+            nScrollIndex = 0;
         }
-        else if (nCurrentFirstIndex >= List_StageIndex.Count - 3)
+        else if (nAdRowIndex >= List_StageIndex.Count - 3)
         {
-            offsetPos = List_StageIndex.Count;
+            nScrollIndex = List_StageIndex.Count;
         }
 
         // The -1 entry marks the ad row; ControlMenuItem_StageGroup shows the ad instead of
         // buttons for it.
-        List_StageIndex.Insert(nCurrentFirstIndex, -1);
+        List_StageIndex.Insert(nAdRowIndex, -1);
         ScrollSria.SetItems(List_StageIndex);
 
         // Scrolling waits a frame so the list has laid out the new items.
-        StartCoroutine(ScrollTo(offsetPos));
+        StartCoroutine(ScrollTo(nScrollIndex));
     }
 
     IEnumerator ScrollTo(int nScrollTo)

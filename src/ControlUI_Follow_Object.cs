@@ -46,12 +46,12 @@ public class ControlUI_Follow_Object : MonoBehaviour
 
         // Only a root canvas carries the camera used for screen-to-local conversion; for an
         // overlay canvas it is null.
-        Canvas[] p = GetComponentsInParent<Canvas>();
-        for (int i = 0; i < p.Length; i++)
+        Canvas[] canvases = GetComponentsInParent<Canvas>();
+        for (int i = 0; i < canvases.Length; i++)
         {
-            if (p[i].isRootCanvas)
+            if (canvases[i].isRootCanvas)
             {
-                CameraUI = p[i].worldCamera;
+                CameraUI = canvases[i].worldCamera;
             }
         }
     }
@@ -71,12 +71,12 @@ public class ControlUI_Follow_Object : MonoBehaviour
 
     private void Update()
     {
-        Vector2 screenPos = Vector2.zero;
+        Vector2 localPos = Vector2.zero;
         // TargetTrans must be set before the first frame. The point is projected with the world
         // camera, then mapped into the parent's local space with the UI camera.
         Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(CameraWorld, TargetTrans.position + Offset);
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTrans, screenPoint, CameraUI, out screenPos);
-        myRectTrans.localPosition = screenPos;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTrans, screenPoint, CameraUI, out localPos);
+        myRectTrans.localPosition = localPos;
     }
 
     public void OnClick_New()

@@ -264,8 +264,8 @@ public class Control_3DWorld : MonoBehaviour
 
         // Recomputes that height for the real aspect with the width fixed at 1080: a 1080x2340
         // screen gives 2340, and 2340*0.75 = 1755.
-        float hh = h / (w / 1080);
-        RectTransform_UI.sizeDelta = new Vector2(RectTransform_UI.sizeDelta.x, hh * Camera_Map.rect.y);
+        float fScaledHeight = h / (w / 1080);
+        RectTransform_UI.sizeDelta = new Vector2(RectTransform_UI.sizeDelta.x, fScaledHeight * Camera_Map.rect.y);
 
         // ==========================================
         SetMoveSize(200, 100);
@@ -586,7 +586,7 @@ public class Control_3DWorld : MonoBehaviour
                     Material_Window.DisableKeyword("_EMISSION");
 
                     isNight = false;
-                    Manager_Sound.Instance.Play_BGM(1);
+                    Manager_Sound.Instance.Play_BGM((int)eSound_BGM.InGame);
                 }                                
             }
             if (isNight)
@@ -802,7 +802,6 @@ public class Control_3DWorld : MonoBehaviour
         Text_CameraWorldPosition.text = string.Format("{0}", Camera_Map.transform.position);
 
         IsOver = mouseOverViewport();
-        bool isRay = false;
 
         if (IsOver)
         {
@@ -872,7 +871,7 @@ public class Control_3DWorld : MonoBehaviour
                         {
                             if (hit.collider.tag.Equals("Reward"))
                             {
-                                OnClick_Reawrd3D(hit);
+                                OnClick_Reward3D(hit);
                             }
                             else if (hit.collider.tag.Equals("Banner"))
                             {
@@ -903,8 +902,7 @@ public class Control_3DWorld : MonoBehaviour
                     // The drag moves the camera by the opposite of the finger's ground movement,
                     // so the ground point under the finger stays under it.
                     // A finger off the land moves nothing.
-                    isRay = Collider_Land.Raycast(ray, out hit, 1000f); 
-                    if (isRay)
+                    if (Collider_Land.Raycast(ray, out hit, 1000f))
                     {
                         Vector3 travel = -(hit.point - Prev_Touch_Position);
 
@@ -982,7 +980,7 @@ public class Control_3DWorld : MonoBehaviour
     /// Index 1000 in city 0 is granted with no video; any other one asks to watch a reward video
     /// first.
     /// </summary>
-    public void OnClick_Reawrd3D(RaycastHit hit)
+    public void OnClick_Reward3D(RaycastHit hit)
     {
         Debug.Log("Reward City : " + hit.collider.transform.parent.name.Substring(hit.collider.transform.parent.name.Length - 2));
         RewardCityIndex = hit.collider.transform.parent.name.LastSubStringToInt(2);
@@ -1127,17 +1125,17 @@ public class Control_3DWorld : MonoBehaviour
         }
     }
 
-    public void GetRewardBuilding_FromQuest(int nBuildingIndex)
+    public void GetRewardBuilding_FromQuest(int nRewardID)
     {
-        Debug.LogWarning("RewardIndex : " + nBuildingIndex);
-        Control_RewardBuilding rewardBuilding = FindRewardBuilding(nBuildingIndex);
-        if (rewardBuilding != null)
+        Debug.LogWarning("RewardIndex : " + nRewardID);
+        Control_RewardBuilding questBuilding = FindRewardBuilding(nRewardID);
+        if (questBuilding != null)
         {
-            Instance.SetZoom_Building(rewardBuilding.transform);
-            Manager_Popup.CreatePopup_RewardBuilding(rewardBuilding.PopupType, rewardBuilding.Show_GettedEffect);
+            Instance.SetZoom_Building(questBuilding.transform);
+            Manager_Popup.CreatePopup_RewardBuilding(questBuilding.PopupType, questBuilding.Show_GettedEffect);
 
-            Document.Instance.UserData.List_ClearCitys[rewardBuilding.Parents.CityIndex].List_GetRewardedBuildings.Add(rewardBuilding.Index);
-            List_CityObjects[rewardBuilding.Parents.CityIndex].Refresh();
+            Document.Instance.UserData.List_ClearCitys[questBuilding.Parents.CityIndex].List_GetRewardedBuildings.Add(questBuilding.Index);
+            List_CityObjects[questBuilding.Parents.CityIndex].Refresh();
             Manager_MainMenu.Instance.Refresh_List();
         }
         else
@@ -1471,10 +1469,9 @@ public class Control_3DWorld : MonoBehaviour
             return;
         }
 
-        Camera camera = Camera_Animation;
         float zoom = Mathf.Clamp(Camera_Map.orthographicSize - offset * speed, ZoomBounds[0], ZoomBounds[1]);
         Camera_Map.orthographicSize = zoom;
-        camera.orthographicSize = zoom;
+        Camera_Animation.orthographicSize = zoom;
     }
 
     public Rect OrgRect = new Rect();
@@ -1577,8 +1574,8 @@ public class Control_3DWorld : MonoBehaviour
             List_CityObjects[i].Refresh();
         }
 
-        // minPoint holds the old bounds before the switch.
-        Point minPoint = new Point(WorldMax);
+        // prevWorldMax holds the old bounds before the switch.
+        Point prevWorldMax = new Point(WorldMax);
 
         switch (Document.Instance.UserData.MaxOpenCity)
         {

@@ -15,8 +15,8 @@ public class Control_Clock : MonoBehaviour
     {
         // 30° per hour plus the minute fraction; 3:30 gives 105°. Angles are negated so the hands
         // turn clockwise.
-        float hour = 30 * (System.DateTime.Now.Hour % 12 + System.DateTime.Now.Minute / 60f);
-        Obj_Hour.rotation = Quaternion.Euler(0, 0, -hour);
+        float fHourAngle = 30 * (System.DateTime.Now.Hour % 12 + System.DateTime.Now.Minute / 60f);
+        Obj_Hour.rotation = Quaternion.Euler(0, 0, -fHourAngle);
         Obj_Minute.rotation = Quaternion.Euler(0, 0, -6 * System.DateTime.Now.Minute);
     }
 }

@@ -62,7 +62,7 @@ public class Control_MainMenuDrag : MonoBehaviour
         }
         else
         {
-            PlaceMenu(2);
+            PlaceMenu((int)eMenu_Type.Stage);
         }
 
         // Each page is one menu width plus a 200 gap, so with 4 pages and a 1080 width the strip

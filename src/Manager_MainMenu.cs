@@ -189,9 +189,9 @@ public class Manager_MainMenu : MonoBehaviour
 		// screen, 1200 reference and 2300 yMax give 100 / 2 = 50.
 		float fWorldScaleFactor = Screen.height / CanvasScaler_Menu.referenceResolution.y;
 
-		float recVisibleY = Screen.height - Manager_Game.Instance.SafeArea.yMax;
+		float fUnsafeHeight = Screen.height - Manager_Game.Instance.SafeArea.yMax;
 
-		NorchSize = (int)(recVisibleY / fWorldScaleFactor);
+		NorchSize = (int)(fUnsafeHeight / fWorldScaleFactor);
 
 		RectMenu.offsetMin = new Vector2(RectMenu.offsetMin.x, NorchSize);
 		RectNorchBG.offsetMax = new Vector2(RectNorchBG.offsetMax.x, NorchSize);
@@ -255,9 +255,7 @@ public class Manager_MainMenu : MonoBehaviour
 
 	public void OnClick_NoticeVersion()
 	{
-		string name = $"Update New version";
-
-		Manager_Popup.CreatePopup_OK(name, $"Update new version.\nDownload Now", "Download", () =>
+		Manager_Popup.CreatePopup_OK($"Update New version", $"Update new version.\nDownload Now", "Download", () =>
 		{
 			Application.OpenURL(Manager_Game.Instance.GetUrl_PuzzleCity("update"));
 		}, null);
@@ -399,7 +397,7 @@ public class Manager_MainMenu : MonoBehaviour
 
 		Control_MenuDrag.PlaceMenu((int)eMenu_Type.Stage);
 
-		List_Menes[2].ChangeData();
+		List_Menes[(int)eMenu_Type.Stage].ChangeData();
 
 		Update_Navigation();
 	}

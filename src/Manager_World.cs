@@ -87,8 +87,7 @@ public class Manager_World : MonoBehaviour
 
         if (index > -1)
         {
-            var fence = Instantiate(List_Prefab_Fences[index]);
-            return fence;
+            return Instantiate(List_Prefab_Fences[index]);
         }
 
         return null;

@@ -48,18 +48,18 @@ public class ParticleSound : MonoBehaviour
         main.startLifetime = fDelay;
 
 
-        AudioSource tmp = gameObject.AddComponent<AudioSource>();
-        tmp.clip = AudioSource;
-        tmp.Play();
+        AudioSource source = gameObject.AddComponent<AudioSource>();
+        source.clip = AudioSource;
+        source.Play();
         // Each burst adds its own AudioSource so overlapping sounds are not cut off; each one is
         // destroyed 0.1 s after its clip ends, delay included.
-        Destroy(tmp, tmp.clip.length + 0.1f);
-        List_Audio.Add(tmp);
+        Destroy(source, source.clip.length + 0.1f);
+        List_Audio.Add(source);
 
-        tmp = gameObject.AddComponent<AudioSource>();
-        tmp.clip = AudioSource2;
-        tmp.PlayDelayed(fDelay);
-        Destroy(tmp, tmp.clip.length + fDelay + 0.1f);
-        List_Audio.Add(tmp);
+        source = gameObject.AddComponent<AudioSource>();
+        source.clip = AudioSource2;
+        source.PlayDelayed(fDelay);
+        Destroy(source, source.clip.length + fDelay + 0.1f);
+        List_Audio.Add(source);
     }
 }

@@ -9,17 +9,17 @@ public class UI_DynamicGrid : MonoBehaviour
 
     public int ChildCount;
 
-    private RectTransform parents;
+    private RectTransform rectTransform;
     private GridLayoutGroup grid;
 
     private void Awake()
     {
         // Child count and rect size are captured once here; later changes are not tracked.
         ChildCount = this.transform.childCount;
-        parents = GetComponent<RectTransform>();
+        rectTransform = GetComponent<RectTransform>();
         grid = GetComponent<GridLayoutGroup>();
 
-        originWidth = parents.rect.width;
-        originHeight = parents.rect.height;
+        originWidth = rectTransform.rect.width;
+        originHeight = rectTransform.rect.height;
     }
 }
