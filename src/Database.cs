@@ -26,26 +26,26 @@ public class Database : MonoBehaviour
 		}
 		Database.Instance = this;
 		this.m_CityCon = Manager_File.ReadEncryptJsonFromResources<Data_City_Container>("city");
-		foreach (Data_City data_City in this.m_CityCon.List_City)
+		foreach (Data_City city in this.m_CityCon.List_City)
 		{
 			// IDs are packed in decimal: city*10000 + level*1000 + stage. Example: city 2, level
 			// 3, stage 7 gives 23007. Keys stay distinct only while level < 10 and stage < 1000.
 			// Dictionary.Add throws on a duplicate key.
-			data_City.ID = data_City.Index * 10000;
-			this.DB_City.Add(data_City.ID, data_City);
-			this.List_City.Add(data_City);
-			foreach (Data_City_Level data_City_Level in data_City.List_Levels)
+			city.ID = city.Index * 10000;
+			this.DB_City.Add(city.ID, city);
+			this.List_City.Add(city);
+			foreach (Data_City_Level level in city.List_Levels)
 			{
-				data_City_Level.CityID = data_City.ID;
-				data_City_Level.Parents = data_City.Index;
-				data_City_Level.ID = data_City.Index * 10000 + data_City_Level.Index * 1000;
-				this.DB_Level.Add(data_City_Level.ID, data_City_Level);
-				foreach (Data_Stage data_Stage in data_City_Level.List_Stage)
+				level.CityID = city.ID;
+				level.Parents = city.Index;
+				level.ID = city.Index * 10000 + level.Index * 1000;
+				this.DB_Level.Add(level.ID, level);
+				foreach (Data_Stage stage in level.List_Stage)
 				{
-					data_Stage.ID = data_City_Level.ID + data_Stage.Index;
-					data_Stage.Parents = data_City_Level.Index;
-					data_Stage.LevelID = data_City_Level.ID;
-					this.DB_Stage.Add(data_Stage.ID, data_Stage);
+					stage.ID = level.ID + stage.Index;
+					stage.Parents = level.Index;
+					stage.LevelID = level.ID;
+					this.DB_Stage.Add(stage.ID, stage);
 				}
 			}
 		}

@@ -153,7 +153,7 @@ public class Document : MonoBehaviour
             // reset.
             if (quest.List_DetailQuest[0].Reward_Type == eReward_Type.Building)
             {
-                int nCitry = quest.Quest_Target_Index;
+                int nCity = quest.Quest_Target_Index;
                 // When the chain is full, the count was reduced above, so add it back to cover
                 // every step. When it isn't full, only the steps before the current one are
                 // rewarded.
@@ -167,9 +167,9 @@ public class Document : MonoBehaviour
                     // Only the low four digits are the building index, so Reward_Index 20005 gives
                     // building 5. The IndexOf check keeps the list free of duplicates.
                     int index = quest.List_DetailQuest[j].Reward_Index % 10000;
-                    if (UserData.List_ClearCitys[nCitry].List_GetRewardedBuildings.IndexOf(index) == -1)
+                    if (UserData.List_ClearCitys[nCity].List_GetRewardedBuildings.IndexOf(index) == -1)
                     {
-                        UserData.List_ClearCitys[nCitry].List_GetRewardedBuildings.Add(index);
+                        UserData.List_ClearCitys[nCity].List_GetRewardedBuildings.Add(index);
                     }
                 }
             }
@@ -431,12 +431,12 @@ public class Document : MonoBehaviour
     public bool ClearStage(PlayData_Stage stage)
     {
         bool bFirstClear = false;
-        Data_City_Level setData = Database.Get_Level(stage.DataStage);
+        Data_City_Level level = Database.Get_Level(stage.DataStage);
         Data_City city = Database.Get_City(stage.DataStage);
         // Only a higher stage index raises the stored maximum, so replaying an earlier stage never
         // lowers progress.
-        int nMaxClear = UserData.List_ClearCitys[city.Index].List_ClearLevels[setData.Index];
-        UserData.List_ClearCitys[city.Index].List_ClearLevels[setData.Index] = Mathf.Max(nMaxClear, stage.DataStage.Index);
+        int nMaxClear = UserData.List_ClearCitys[city.Index].List_ClearLevels[level.Index];
+        UserData.List_ClearCitys[city.Index].List_ClearLevels[level.Index] = Mathf.Max(nMaxClear, stage.DataStage.Index);
 
         // Play counts are logged per current city and in total, for both first clears and replays.
         SetLog_PlusPlus(eQuest_Type.StagePlayCount, CityIndex);
@@ -839,9 +839,9 @@ public class DataSave_UserSetting
     {
         if(obj is DataSave_UserSetting)
         {
-            DataSave_UserSetting prevData = obj as DataSave_UserSetting;
-            if(this.Volume_BGM == prevData.Volume_BGM && this.Volume_Effect == prevData.Volume_Effect &&
-                this.IsGraphicHigh == prevData.IsGraphicHigh)
+            DataSave_UserSetting other = obj as DataSave_UserSetting;
+            if(this.Volume_BGM == other.Volume_BGM && this.Volume_Effect == other.Volume_Effect &&
+                this.IsGraphicHigh == other.IsGraphicHigh)
             {
                 return true;
             }

@@ -38,11 +38,9 @@ public static class Manager_File
         file.Dispose();
     }
 
-    public static void Write_StringByte(string fileName, string data)
+    public static void Write_StringByte(string filePath, string data)
     {
-        string  path        = fileName;
-
-        FileStream  file    = new FileStream(path, FileMode.Create);
+        FileStream  file    = new FileStream(filePath, FileMode.Create);
 
         byte[] bytes        = StringToByte(data);
         
@@ -92,8 +90,7 @@ public static class Manager_File
     {
         if (Exist(path))
         {
-            T jsonFile = JsonUtility.FromJson<T>(Read_FileString(path));
-            return jsonFile;
+            return JsonUtility.FromJson<T>(Read_FileString(path));
         }
         else
         {
@@ -115,12 +112,11 @@ public static class Manager_File
         return textFile.text;
     }
     
-    public static string Read_FileString(string fileName)
+    public static string Read_FileString(string filePath)
     {
-        if (Exist(fileName))
+        if (Exist(filePath))
         {
-            string  path        = fileName;
-            FileStream           file  = new FileStream(path, FileMode.Open);
+            FileStream           file  = new FileStream(filePath, FileMode.Open);
             StreamReader stream      = new StreamReader(file);
             string data = stream.ReadToEnd();
 
@@ -170,8 +166,7 @@ public static class Manager_File
     {
         string rawText          = Read_ResourceString(fileName);
 
-        T jsonFile = JsonUtility.FromJson<T>(DecryptString(rawText, Password));
-        return jsonFile;
+        return JsonUtility.FromJson<T>(DecryptString(rawText, Password));
     }
 
     public static T ReadEncryptJson<T>(string fileName) where T : class
@@ -182,8 +177,7 @@ public static class Manager_File
         {
             string rawText      = Read_FileString(path);
             
-            T jsonFile = JsonUtility.FromJson<T>(DecryptString(rawText, Password));
-            return jsonFile;
+            return JsonUtility.FromJson<T>(DecryptString(rawText, Password));
         }
         else
         {

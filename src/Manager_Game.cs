@@ -59,8 +59,8 @@ public class Manager_Game : MonoBehaviour
 		// becomes 720x1560.
 		if (Screen.width > 720)
 		{
-			float fOver = (float)Screen.height / (float)Screen.width;
-			Screen.SetResolution(720, (int)(720 * fOver), true);
+			float fAspect = (float)Screen.height / (float)Screen.width;
+			Screen.SetResolution(720, (int)(720 * fAspect), true);
 		}
 
 
@@ -109,7 +109,7 @@ public class Manager_Game : MonoBehaviour
 		AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
 
-		string mPackageName = "com.quadatro.jigsawmaster";
+		string packageName = "com.quadatro.jigsawmaster";
 
 		AndroidJavaObject launchIntent = null;
 
@@ -117,7 +117,7 @@ public class Manager_Game : MonoBehaviour
 
 		try
 		{
-			launchIntent = PackageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", mPackageName);
+			launchIntent = PackageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
 		}
 		catch (System.Exception e)
 		{
